@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class MultiplierMeterDisplay : MonoBehaviour
+{
+    public UISprite multiplierMeterSprite;
+    public UI2DSprite multiplierBoxSprite;
+
+    public UISprite multiplierMeterBackgroundSprite;
+    public UISprite multiplierMeterFeedbackSprite;
+
+    public Color[] meterColour;
+
+    void OnEnable()
+    {
+        GameManager.OnMultiplierChange += ChangeMultiplierIndicatorColours;
+        ChangeMultiplierIndicatorColours();
+    }
+
+    void OnDisable()
+    {
+        GameManager.OnMultiplierChange -= ChangeMultiplierIndicatorColours;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.OnMultiplierChange -= ChangeMultiplierIndicatorColours;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        multiplierMeterSprite.fillAmount = (GameManager.multiplierMeter / MultiplierMeter.NextRequiredMeter(GameManager.multiplier));
+    }
+
+    void ChangeMultiplierIndicatorColours()
+    {
+        multiplierMeterBackgroundSprite.color = meterColour[GameManager.multiplier - 1];
+        multiplierMeterFeedbackSprite.color = meterColour[GameManager.multiplier - 1];
+    }
+}
