@@ -1,0 +1,6 @@
+/// <summary>
+/// Whether a run is going on.
+/// </summary>
+public enum GameState {
+	gameRunning, gameStopped
+}

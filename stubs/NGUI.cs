@@ -1,0 +1,112 @@
+// Stand-in for the NGUI add-on: widgets, panels, input field, buttons and tweens, holding values and
+// printing what a player would see change.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+	public float alpha { get => color.a; set => color.a = value; }
+}
+
+public class UILabel : UIWidget
+{
+	string value = string.Empty;
+	public string text
+	{
+		get => value;
+		set { if (this.value != value && gameObject.activeInHierarchy) Engine.Say(name + " = \"" + value + "\""); this.value = value ?? string.Empty; }
+	}
+}
+
+public class UISprite : UIWidget { public float fillAmount = 1f; }
+
+public class UI2DSprite : UIWidget { }
+
+public class UIPanel : MonoBehaviour
+{
+	float alphaValue = 1f;
+	public bool visible => enabled && alphaValue > 0f && gameObject.activeInHierarchy;
+	public float alpha { get => alphaValue; set { bool was = visible; alphaValue = value; Report(was); } }
+	internal override void OnEnabledChanged() { Report(!visible); }
+	void Report(bool was) { if (was != visible && !Engine.loading) Engine.Say("Panel " + name + (visible ? " shown" : " hidden")); }
+}
+
+public class UIInput : MonoBehaviour
+{
+	string content = string.Empty;
+	public bool isSelected;
+	public readonly List<Action> onSubmit = new List<Action>();
+	public string value { get => content; set { if (content != value) Engine.Say(name + " = \"" + value + "\""); content = value; } }
+
+	void Update()
+	{
+		if (isSelected && Input.GetKeyDown(KeyCode.Return))
+		{
+			foreach (var handler in onSubmit) handler();
+		}
+	}
+}
+
+public class UIButton : MonoBehaviour
+{
+	public readonly List<Action> onClick = new List<Action>();
+	public void Click() { foreach (var handler in onClick) handler(); }
+}
+
+/// <summary>Moves a factor from 0 to 1 (forward) or back over its duration, in real time.</summary>
+public abstract class UITweener : MonoBehaviour
+{
+	public float duration = 0.5f;
+	public readonly List<Action> onFinished = new List<Action>();
+	protected float factor;
+	int direction = 1;
+
+	protected UITweener() { enabledField = false; }
+
+	public void PlayForward() { direction = 1; enabled = true; }
+	public void PlayReverse() { direction = -1; enabled = true; }
+	public void ResetToBeginning() { factor = direction > 0 ? 0f : 1f; Apply(); }
+
+	void Update()
+	{
+		factor = Mathf.Clamp01(factor + direction * Time.frameTime / duration);
+		Apply();
+		if (factor == 0f || factor == 1f)
+		{
+			enabled = false;
+			foreach (var handler in onFinished.ToArray()) handler();
+		}
+	}
+
+	protected abstract void Apply();
+}
+
+public class TweenAlpha : UITweener
+{
+	public float from = 0f, to = 1f;
+	protected override void Apply()
+	{
+		float a = Mathf.Lerp(from, to, factor);
+		var panel = GetComponent<UIPanel>();
+		if (panel != null) panel.alpha = a;
+		else if (GetComponent<UIWidget>() is UIWidget w) w.alpha = a;
+	}
+}
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one, to = Vector3.one;
+	protected override void Apply() { transform.localScale = Vector3.Lerp(from, to, factor); }
+}
+
+public class TweenColor : UITweener
+{
+	public Color from = Color.white, to = Color.white;
+	protected override void Apply()
+	{
+		var w = GetComponent<UIWidget>();
+		if (w != null) w.color = new Color(Mathf.Lerp(from.r, to.r, factor), Mathf.Lerp(from.g, to.g, factor), Mathf.Lerp(from.b, to.b, factor), Mathf.Lerp(from.a, to.a, factor));
+	}
+}
