@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		public static void Say(string line) { Output(line); }
+		public static void Say(string line) { if (!loading) Output(line); }
 
 		public static IEnumerable<GameObject> Objects => objects.Where(o => o.activeInHierarchy);
 
@@ -30,7 +30,7 @@ namespace UnityEngine
 			loading = true;
 			try { build(); }
 			finally { loading = false; }
-			foreach (var o in objects.ToList()) if (o.activeInHierarchy) o.Wake();
+			foreach (var o in objects.Where(o => o.transform.parent == null).ToList()) if (o.activeInHierarchy) o.Wake();
 		}
 
 		/// <summary>One frame of 1/60 s: triggers, Start, Update, Invoke, coroutines, LateUpdate, OnGUI.</summary>
@@ -270,6 +270,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
+		public Component[] GetComponents() => components.ToArray();
+		public T[] GetComponentsInChildren<T>() where T : class => Hierarchy().SelectMany(d => d.components.OfType<T>()).ToArray();
 
 		public void SendMessage(string method) { SendMessage(method, null); }
 		public void SendMessage(string method, object value)
@@ -299,6 +301,7 @@ namespace UnityEngine
 		public Animation animation => GetComponent<Animation>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
+		public Component[] GetComponents() => gameObject.GetComponents();
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
 	}
 

@@ -30,7 +30,7 @@ public class UIPanel : MonoBehaviour
 	public bool visible => enabled && alphaValue > 0f && gameObject.activeInHierarchy;
 	public float alpha { get => alphaValue; set { bool was = visible; alphaValue = value; Report(was); } }
 	internal override void OnEnabledChanged() { Report(!visible); }
-	void Report(bool was) { if (was != visible && !Engine.loading) Engine.Say("Panel " + name + (visible ? " shown" : " hidden")); }
+	void Report(bool was) { if (was != visible) Engine.Say("Panel " + name + (visible ? " shown" : " hidden")); }
 }
 
 public class UIInput : MonoBehaviour
@@ -55,25 +55,25 @@ public class UIButton : MonoBehaviour
 	public void Click() { foreach (var handler in onClick) handler(); }
 }
 
-/// <summary>Moves a factor from 0 to 1 (forward) or back over its duration, in real time.</summary>
+/// <summary>Moves a tweenFactor from 0 to 1 (forward) or back over its duration, in real time.</summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 0.5f;
 	public readonly List<Action> onFinished = new List<Action>();
-	protected float factor;
+	public float tweenFactor;
 	int direction = 1;
 
 	protected UITweener() { enabledField = false; }
 
 	public void PlayForward() { direction = 1; enabled = true; }
 	public void PlayReverse() { direction = -1; enabled = true; }
-	public void ResetToBeginning() { factor = direction > 0 ? 0f : 1f; Apply(); }
+	public void ResetToBeginning() { tweenFactor = direction > 0 ? 0f : 1f; Apply(); }
 
 	void Update()
 	{
-		factor = Mathf.Clamp01(factor + direction * Time.frameTime / duration);
+		tweenFactor = Mathf.Clamp01(tweenFactor + direction * Time.frameTime / duration);
 		Apply();
-		if (factor == 0f || factor == 1f)
+		if (tweenFactor == 0f || tweenFactor == 1f)
 		{
 			enabled = false;
 			foreach (var handler in onFinished.ToArray()) handler();
@@ -88,7 +88,7 @@ public class TweenAlpha : UITweener
 	public float from = 0f, to = 1f;
 	protected override void Apply()
 	{
-		float a = Mathf.Lerp(from, to, factor);
+		float a = Mathf.Lerp(from, to, tweenFactor);
 		var panel = GetComponent<UIPanel>();
 		if (panel != null) panel.alpha = a;
 		else if (GetComponent<UIWidget>() is UIWidget w) w.alpha = a;
@@ -98,7 +98,7 @@ public class TweenAlpha : UITweener
 public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one, to = Vector3.one;
-	protected override void Apply() { transform.localScale = Vector3.Lerp(from, to, factor); }
+	protected override void Apply() { transform.localScale = Vector3.Lerp(from, to, tweenFactor); }
 }
 
 public class TweenColor : UITweener
@@ -107,6 +107,6 @@ public class TweenColor : UITweener
 	protected override void Apply()
 	{
 		var w = GetComponent<UIWidget>();
-		if (w != null) w.color = new Color(Mathf.Lerp(from.r, to.r, factor), Mathf.Lerp(from.g, to.g, factor), Mathf.Lerp(from.b, to.b, factor), Mathf.Lerp(from.a, to.a, factor));
+		if (w != null) w.color = new Color(Mathf.Lerp(from.r, to.r, tweenFactor), Mathf.Lerp(from.g, to.g, tweenFactor), Mathf.Lerp(from.b, to.b, tweenFactor), Mathf.Lerp(from.a, to.a, tweenFactor));
 	}
 }
