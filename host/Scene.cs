@@ -294,6 +294,22 @@ public static class Scene
 			menu.Hidden();
 			Make("Demo").Add<DemoManager>(d => { d.player = interaction; d.gameManager = game; d.scoreLabel = score; d.demoMenu = menu; });
 		}
+		// The tutorial's instructions, prompt and final message.
+		var tutorial = Make("TutorialUI", ui).transform;
+		GameObject Step(string name, string text) => Label(name, tutorial, text).gameObject.Hidden();
+		var prompt = Label("TutorialPrompt", tutorial);
+		Make("Tutorial").Add<TutorialManager>(t =>
+		{
+			t.stepOneInstruction = Step("StepOne", "PRESS UP TO FLIP");
+			t.stepTwoInstruction = Step("StepTwo", "PRESS LEFT OR RIGHT TO MOVE");
+			t.stepThreeInstruction = Step("StepThree", "HOLD A SIDE INTO A CORNER TO RIDE THE WALL");
+			t.stepFourInstruction = Step("StepFour", "COLLECT CUBES TO FILL THE METER");
+			t.stepFiveInstruction = Step("StepFive", "GET READY");
+			t.tutorialPromptLabel = prompt; t.tutorialPromptAnimator = prompt.gameObject.Clips(Clip("Prompt", 1f, null));
+			t.step1BlockSet1 = steps[0]; t.step1BlockSet2 = steps[1]; t.step2BlockSet1 = steps[2]; t.step3BlockSet1 = steps[3]; t.step4BlockSet1 = steps[4];
+			t.finalMessages = new[] { "FLAWLESS CALIBRATION", "CALIBRATION COMPLETE WITH ERRORS" };
+			t.finalMessageLabel = Label("FinalMessage", tutorial);
+		});
 		if (!intro)
 		{
 			Make("StartRun").Add<StartRunButton>();
@@ -490,21 +506,5 @@ public static class Scene
 		Label("LoadingText", loading.transform, "LOADING");
 		loading.gameObject.Add<LoadingManager>(m => { m.tweenAlpha = loading.GetComponent<TweenAlpha>(); m.uiPanel = loading; });
 
-		// The tutorial's instructions, prompt and final message.
-		var tutorial = Make("TutorialUI", ui).transform;
-		GameObject Step(string name, string text) => Label(name, tutorial, text).gameObject.Hidden();
-		var prompt = Label("TutorialPrompt", tutorial);
-		Make("Tutorial").Add<TutorialManager>(t =>
-		{
-			t.stepOneInstruction = Step("StepOne", "PRESS UP TO FLIP");
-			t.stepTwoInstruction = Step("StepTwo", "PRESS LEFT OR RIGHT TO MOVE");
-			t.stepThreeInstruction = Step("StepThree", "HOLD A SIDE INTO A CORNER TO RIDE THE WALL");
-			t.stepFourInstruction = Step("StepFour", "COLLECT CUBES TO FILL THE METER");
-			t.stepFiveInstruction = Step("StepFive", "GET READY");
-			t.tutorialPromptLabel = prompt; t.tutorialPromptAnimator = prompt.gameObject.Clips(Clip("Prompt", 1f, null));
-			t.step1BlockSet1 = steps[0]; t.step1BlockSet2 = steps[1]; t.step2BlockSet1 = steps[2]; t.step3BlockSet1 = steps[3]; t.step4BlockSet1 = steps[4];
-			t.finalMessages = new[] { "FLAWLESS CALIBRATION", "CALIBRATION COMPLETE WITH ERRORS" };
-			t.finalMessageLabel = Label("FinalMessage", tutorial);
-		});
 	}
 }

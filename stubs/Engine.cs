@@ -90,7 +90,7 @@ namespace UnityEngine
 		internal static void Report(Exception e)
 		{
 			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			Say("Error: " + e.GetType().Name + ": " + e.Message);
+			Say("Error: " + e.GetType().Name + ": " + e.Message + " (" + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name + ")");
 		}
 	}
 
@@ -172,7 +172,13 @@ namespace UnityEngine
 					map[comp] = n;
 				}
 			}
-			foreach (var s in sources.Skip(1)) ((Transform)map[s.transform]).SetParent((Transform)map[s.transform.parent]);
+			foreach (var s in sources.Skip(1))
+			{
+				var t = (Transform)map[s.transform];
+				t.SetParent((Transform)map[s.transform.parent]);
+				t.localPosition = s.transform.localPosition;
+				t.localRotation = s.transform.localRotation;
+			}
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
 			foreach (var s in sources) Engine.objects.Add((GameObject)map[s]);

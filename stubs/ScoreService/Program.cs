@@ -126,7 +126,7 @@ namespace ScoreService
 				players.Remove(name);
 				return JsonSerializer.Serialize(new { success = "The player has been deleted" });
 			}
-			int rank = 1 + players.Values.Count(v => v >= best);
+			int rank = 1 + players.Values.Count(v => v > best);
 			return JsonSerializer.Serialize(new[] { new { Player = new { username = name, rank = rank.ToString(), best_score = best.ToString() } } });
 		}
 
