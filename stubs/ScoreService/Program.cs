@@ -89,7 +89,7 @@ namespace ScoreService
 				else if (!encrypted) (status, body) = (404, "Not found");
 				else lock (players) body = Crypto.Encrypt(Answer(method, name, query.GetValueOrDefault("score"), form.GetValueOrDefault("limit")));
 			}
-			catch (Exception e) { (status, body) = (400, "Bad request: " + e.Message); }
+			catch (Exception e) { (status, body) = (400, "Bad request: " + e.Message); Console.WriteLine(body); }
 			var bytes = Encoding.UTF8.GetBytes(body);
 			context.Response.StatusCode = status;
 			context.Response.ContentType = "text/plain; charset=utf-8";
@@ -148,7 +148,13 @@ namespace ScoreService
 				Console.Error.WriteLine("usage: ScoreService PORT [PLAYERS-FILE]");
 				return 2;
 			}
-			var server = new ScoreServer(port, args.Length > 1 ? args[1] : null);
+			ScoreServer server;
+			try { server = new ScoreServer(port, args.Length > 1 ? args[1] : null); }
+			catch (Exception e) when (e is IOException || e is FormatException || e is HttpListenerException)
+			{
+				Console.Error.WriteLine("ScoreService: " + e.Message);
+				return 1;
+			}
 			Console.WriteLine("Score service listening on " + server.Url + " with " + server.Players.Count + " players");
 			Thread.Sleep(Timeout.Infinite);
 			return 0;
