@@ -25,6 +25,8 @@ public static class Display
 		foreach (var o in objects.Where(Visible))
 		{
 			var label = o.GetComponent<UILabel>();
+			var sprite = o.GetComponent<UISprite>();
+			if (sprite != null && sprite.fillAmount < 1) Engine.Say("  " + o.name + ": filled " + F(sprite.fillAmount));
 			if (label != null && label.text != "")
 			{
 				var row = o.transform.parent != null ? o.transform.parent.GetComponent<LeaderboardNode>() : null;
@@ -41,7 +43,14 @@ public static class Display
 				+ (camera.GetComponent<Fisheye>() is Fisheye f ? "; fish-eye " + F(f.strengthX) : ""));
 		}
 		var player = objects.FirstOrDefault(o => o.name == "Player");
-		if (player != null) Engine.Say("Player: " + GameManager.currentPlane + " plane at " + player.transform.position);
+		if (player != null)
+		{
+			var hitbox = player.transform.FindChild("Hitbox").GetComponent<BoxCollider>().size;
+			Engine.Say("Player: " + GameManager.currentPlane + " plane at " + player.transform.position + ", tilt "
+				+ F(player.transform.FindChild("Tilt").localRotation.roll) + ", hitbox " + F(hitbox.x) + " x " + F(hitbox.y));
+		}
+		var page = objects.FirstOrDefault(o => o.name == "Content");
+		if (page != null && Visible(page)) Engine.Say("Game over page at " + F(page.transform.localPosition.x));
 		foreach (var plane in objects.Where(o => o.GetComponent<TextureAnimator>() != null))
 		{
 			var m = plane.GetComponent<Renderer>().material;

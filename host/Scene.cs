@@ -249,20 +249,25 @@ public static class Scene
 		};
 		var blockPool = Make("BlockPatternPool").Add<SpawnPool>(p => { p.poolName = "BlockPatternPool"; p.prefabs.AddRange(new[] { patternA, patternB, nineA, nineB }); });
 		achievementEffect = Effect("AchievementEffect", 2f, true);
-		Make("EffectsPool").Add<SpawnPool>(p => { p.poolName = "EffectsPool"; p.prefabs.AddRange(new[] { interaction.pickupMultiplierEffect1, achievementEffect }); });
+		Make("EffectsPool").Add<SpawnPool>(p => { p.poolName = "EffectsPool"; p.preloadAmount = 10; p.prefabs.AddRange(new[] { interaction.pickupMultiplierEffect1, achievementEffect }); });
 		BlockPatternPoolList List(int n, params Transform[] patterns) => Make("PoolList" + n).Add<BlockPatternPoolList>(l => l.blockPatterns = patterns);
 		var lists = Enumerable.Range(1, 8).Select(n => List(n, patternA, patternB)).Append(List(9, nineA, nineB)).ToArray();
 		level.Add<BlockPatternManager>(m =>
 		{
-			m.blockPatternSpawnPoint1 = Make("SpawnPoint1", null, 0, 0, 1000).transform;
+			m.blockPatternSpawnPoint1 = Make("SpawnPoint1", null, 0, 0, 1500).transform;
 			m.blockPatternSpawnPoint2 = Make("SpawnPoint2", null, 0, 0, 600).transform;
 			m.spawnPool = blockPool;
+			m.riggedPatterns = Environment.GetEnvironmentVariable("RIGGED_PATTERNS") == "1";
 			m.poolList1 = lists[0]; m.poolList2 = lists[1]; m.poolList3 = lists[2]; m.poolList4 = lists[3]; m.poolList5 = lists[4];
 			m.poolList6 = lists[5]; m.poolList7 = lists[6]; m.poolList8 = lists[7]; m.poolList9 = lists[8];
 		});
 
 		// The managers of the run and its effects.
-		var game = level.Add<GameManager>(g => { g.player = player.transform; g.leaderboardIdA = "game"; g.demo = kind == "demo"; });
+		var game = level.Add<GameManager>(g =>
+		{
+			g.player = player.transform; g.leaderboardIdA = "game"; g.demo = kind == "demo";
+			int.TryParse(Environment.GetEnvironmentVariable("MULTIPLIER_OVERRIDE"), out g.multiplierOverride);
+		});
 		level.Add<LevelManager>(l => l.setInitialLevelConstraints = new Vector2(Width, Height));
 		level.Add<FOVManager>(f => f.levelCamera = levelCamera);
 		level.Add<FishEyeController>(f => f.fisheye = fisheye);

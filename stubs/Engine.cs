@@ -13,12 +13,13 @@ namespace UnityEngine
 	{
 		public static Action<string> Output = Console.WriteLine;
 		public static bool loading, quit;
+		static bool silent;
 		public static int frame;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		public static void Say(string line) { if (!loading) Output(line); }
+		public static void Say(string line) { if (!silent) Output(line); }
 
 		public static IEnumerable<GameObject> Objects => objects.Where(o => o.activeInHierarchy);
 
@@ -27,10 +28,14 @@ namespace UnityEngine
 		{
 			foreach (var o in objects.ToList()) Object.Destroy(o);
 			objects.Clear(); invokes.Clear(); touching.Clear();
-			loading = true;
-			try { build(); }
-			finally { loading = false; }
-			foreach (var o in objects.Where(o => o.transform.parent == null).ToList()) if (o.activeInHierarchy) o.Wake();
+			loading = silent = true;
+			try
+			{
+				build();
+				loading = false;
+				foreach (var o in objects.Where(o => o.transform.parent == null).ToList()) if (o.activeInHierarchy) o.Wake();
+			}
+			finally { loading = silent = false; }
 		}
 
 		/// <summary>One frame of 1/60 s: triggers, Start, Update, Invoke, coroutines, LateUpdate, OnGUI.</summary>
@@ -130,7 +135,7 @@ namespace UnityEngine
 				}
 				d.destroyed = true;
 				foreach (var x in d.components) x.destroyed = true;
-				Engine.objects.Remove(d);
+				Engine.objects.Remove(d); d.inScene = false;
 			}
 			if (go.transform.parent) go.transform.parent.children.Remove(go.transform);
 		}
@@ -157,7 +162,7 @@ namespace UnityEngine
 			var sources = source.Hierarchy().ToList();
 			foreach (var s in sources)
 			{
-				var c = new GameObject(s.name, false) { tag = s.tag, quiet = s.quiet };
+				var c = new GameObject(s.name, false) { tag = s.tag, quiet = s.quiet && s != source };
 				c.active = s.active;
 				map[s] = c;
 				map[s.transform] = c.transform;
@@ -181,7 +186,7 @@ namespace UnityEngine
 			}
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
-			foreach (var s in sources) Engine.objects.Add((GameObject)map[s]);
+			foreach (var s in sources) { var c = (GameObject)map[s]; c.inScene = true; Engine.objects.Add(c); }
 			return (GameObject)map[source];
 		}
 
@@ -209,7 +214,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool active = true, quiet;
+		internal bool active = true, quiet, inScene;
 		public string tag = "Untagged";
 		public Transform transform { get; }
 		public GameObject gameObject => this;
@@ -220,16 +225,17 @@ namespace UnityEngine
 			this.name = name;
 			transform = new Transform { gameObject = this };
 			components.Add(transform);
+			this.inScene = inScene;
 			if (inScene) Engine.objects.Add(this);
 		}
 
 		public bool activeSelf => active;
-		public bool activeInHierarchy => active && !destroyed && Engine.objects.Contains(this) && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => active && !destroyed && inScene && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		/// <summary>Takes this hierarchy out of the scene so that it serves as a prefab.</summary>
 		public GameObject MakePrefab()
 		{
-			foreach (var d in Hierarchy()) { Engine.objects.Remove(d); d.quiet = true; }
+			foreach (var d in Hierarchy()) { Engine.objects.Remove(d); d.inScene = false; d.quiet = true; }
 			return this;
 		}
 
@@ -244,7 +250,7 @@ namespace UnityEngine
 			if (active == value) return;
 			var before = Hierarchy().Where(d => d.activeInHierarchy).ToList();
 			active = value;
-			if (!quiet && Engine.objects.Contains(this)) Engine.Say(name + (value ? " shown" : " hidden"));
+			if (!quiet && inScene) Engine.Say(name + (value ? " shown" : " hidden"));
 			if (Engine.loading) return;
 			if (value) Wake();
 			else

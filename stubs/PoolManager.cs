@@ -15,13 +15,18 @@ namespace PathologicalGames
 	{
 		public string poolName;
 		public List<Transform> prefabs = new List<Transform>();
+		public int preloadAmount = 1;
 		readonly List<(Transform prefab, Transform instance)> instances = new List<(Transform, Transform)>();
 
-		/// <summary>Registers the pool and preloads one despawned instance of each prefab.</summary>
+		/// <summary>Registers the pool and preloads despawned instances of each prefab.</summary>
 		void Awake()
 		{
 			PoolManager.Pools[poolName] = this;
-			foreach (var prefab in prefabs) Despawn(Spawn(prefab));
+			foreach (var prefab in prefabs)
+			{
+				var preloaded = Enumerable.Range(0, preloadAmount).Select(i => Spawn(prefab)).ToList();
+				preloaded.ForEach(Despawn);
+			}
 		}
 
 		public Transform Spawn(string prefabName) => Spawn(prefabs.First(p => p.name == prefabName));

@@ -32,8 +32,13 @@ namespace Tests
 			File.WriteAllLines(PrefsFile, prefs.Select(p => p.Replace('=', '\t')));
 		}
 
+		/// <summary>Scene settings, as environment variables, for the next plays.</summary>
+		public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
+
 		public Game Play(string commands, string args = "main", string service = null, bool alphaCheck = false)
 		{
+			foreach (var name in new[] { "MULTIPLIER_OVERRIDE", "RIGGED_PATTERNS" })
+				Environment.SetEnvironmentVariable(name, Settings.GetValueOrDefault(name));
 			Environment.SetEnvironmentVariable("GAME_PREFS", PrefsFile);
 			Environment.SetEnvironmentVariable("SCORE_SERVICE_URL", service ?? "http://127.0.0.1:9");
 			var context = new Fresh();
