@@ -98,7 +98,7 @@ public static class Scene
 		if (levelNine)
 		{
 			Box("SlowMo", "SlowMo", sets[0].transform, 0, 0, -60, 2 * Width + 4, 2 * Height + 4);
-			Box("FinalPickUp", "FinalMultiplierPickUp", sets[1].transform, 0, 0, -60, 2 * Width + 4, 2 * Height + 4);
+			Box("FinalPickUp", "FinalMultiplierPickUp", sets[0].transform, 0, 0, 60, 2 * Width + 4, 2 * Height + 4);
 		}
 		return root.MakePrefab().transform;
 	}
@@ -207,7 +207,8 @@ public static class Scene
 		var animator = player.Add<Animator>();
 		animator.AddClip(Clip("CubeSlam", 1f, null, (0.1f, "PlayChargeSFX"), (0.5f, "PlayCubeSlam"), (0.6f, "StartGame"),
 			(0.7f, "StartTutorial"), (0.8f, "ActivateTriggerOnSpawn"), (1f, "ToggleAnimator")));
-		foreach (var spin in new[] { "SpinDown", "SpinUp", "SpinLeft", "SpinRight", "StartGame" }) animator.AddClip(Clip(spin, 0.5f, null));
+		var spins = mesh.Add<Animator>();
+		foreach (var spin in new[] { "SpinDown", "SpinUp", "SpinLeft", "SpinRight", "StartGame" }) spins.AddClip(Clip(spin, 0.5f, null));
 		var movement = player.Add<PlayerMovementModel>(m =>
 		{
 			m.meshTransform = mesh.transform; m.translateSpeed = 40; m.speedClamp = 1; m.gravityMagnitude = 60; m.enabled = !intro;
@@ -224,7 +225,7 @@ public static class Scene
 		{
 			s.playerMovementModel = movement; s.playerController = controller; s.playerBlockInteractionModel = interaction; s._animator = animator;
 		});
-		if (intro) player.Add<PlayerMenuController>(p => p._animator = animator);
+		if (intro) player.Add<PlayerMenuController>(p => p._animator = spins);
 		hitbox.Add<PlayerBlockCollider>(p => { p.playerBlockInteractionModel = interaction; p.boxCollider = hitbox.Add<BoxCollider>(); });
 		Make("FocusLight").Add<PlayerFocusLight>(f => f.player = player.transform);
 		Make("ScoreChain", player.transform, 0, 2, 0).Add<ScoreChainDisplayManager>(s => s.textMesh = s.gameObject.Add<TextMesh>());
@@ -233,7 +234,7 @@ public static class Scene
 		var patternA = Pattern("PatternA", false, false);
 		var patternB = Pattern("PatternB", true, false);
 		var nineA = Pattern("LevelNineA", false, true);
-		var nineB = Pattern("LevelNineB", true, true);
+		var nineB = Pattern("LevelNineB", false, true);
 		var steps = new[]
 		{
 			TutorialPattern("StepOneUp", s => { Pickup(s, 0, Height, 0, 2 * Width + 4); Block(s, 0, -Height, 0, "TutorialBlocks", 2 * Width + 4); }),

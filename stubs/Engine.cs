@@ -126,6 +126,7 @@ namespace UnityEngine
 			if (!o) return;
 			if (o is Component c) { o = c.gameObject; }
 			var go = (GameObject)o;
+			if (go.activeInHierarchy && !go.quiet) Engine.Say(go.name + " hidden");
 			foreach (var d in go.Hierarchy().ToList())
 			{
 				foreach (var b in d.components.OfType<MonoBehaviour>())
@@ -152,7 +153,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			var root = Clone(original is Component oc ? oc.gameObject : (GameObject)original);
-			if (root.activeInHierarchy && !Engine.loading) root.Wake();
+			if (root.activeInHierarchy && !Engine.loading) { Engine.Say(root.name + " shown"); root.Wake(); }
 			return original is Component ? (Object)root.GetComponent(original.GetType()) : root;
 		}
 

@@ -18,9 +18,16 @@ namespace UnityEngine
 		public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0f;
 	}
 
+	/// <summary>Reading the material gives this renderer its own copy of a material that it shares, as the engine does.</summary>
 	public class Renderer : Component
 	{
-		public Material material = new Material("Default");
+		Material shared = new Material("Default");
+		bool owned;
+		public Material material
+		{
+			get { if (!owned) { shared = new Material(shared); owned = true; } return shared; }
+			set { shared = value; owned = false; }
+		}
 	}
 
 	public enum LightRenderMode { Auto, ForcePixel, ForceVertex }

@@ -62,9 +62,9 @@ namespace Tests
 			var first = game.After("--- screen ---");
 			Assert.Contains("Plane Ground: Level1, dissolve 0.", first);
 			Assert.Contains("Plane Ceiling: Level1, dissolve 1,", first);
-			Assert.Equal(1, game.Count("Player plays SpinDown"));
-			Assert.Contains("Plane RightWall: Level1, dissolve 0,", game.After("Player plays SpinRight"));
-			Assert.Equal(2, game.Count("Player plays SpinLeft"));
+			Assert.Equal(1, game.Count("Tilt plays SpinDown"));
+			Assert.Contains("Plane RightWall: Level1, dissolve 0,", game.After("Tilt plays SpinRight"));
+			Assert.Equal(2, game.Count("Tilt plays SpinLeft"));
 		}
 
 		[Fact]
