@@ -43,15 +43,24 @@ namespace Tests
 			Assert.Equal(2, game.Count("Sound: Flip"));
 		}
 
+		static double Offset(string screen) =>
+			double.Parse(Regex.Match(screen, "Ground: .*texture offset \\(0.00, ([0-9.]+)\\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+
 		[Fact]
-		public void PatternsComeNeverTwiceInARowAndGoOncePassed()
+		public void PatternsComeNeverTwiceInARowPauseAndGoOncePassed()
 		{
-			var game = Run("wait 12\n");
+			var game = new Game("TutorialPlayed=1");
+			game.Settings["RIGGED_PATTERNS"] = "1";
+			game.Play(Game.SignIn() + Game.StartRun + "LeftArrow 0.3\nwait 2.3\n" + string.Concat(Enumerable.Repeat("screen\nwait 0.25\n", 7)) + "RightArrow 0.3\nwait 8\n");
+			var offsets = Screens(game).Select(Offset).ToList();
+			var steps = offsets.Zip(offsets.Skip(1), (a, b) => b - a).ToList();
+			Assert.InRange(steps.Min(), 0, 0.03);
+			Assert.InRange(steps.Max(), 0.06, 0.1);
 			var spawned = Regex.Matches(game.Output, "(Pattern.) shown").Select(m => m.Groups[1].Value).ToList();
 			Assert.True(spawned.Count > 6);
 			Assert.All(spawned.Zip(spawned.Skip(1)), pair => Assert.NotEqual(pair.First, pair.Second));
 			game.Shows("PatternA shown", "PatternB shown", "PatternA hidden");
-			game.Shows("Multiplier = \"2\"", "Pattern", "hidden", "Pattern", "shown");
+			Assert.Matches("(Pattern. hidden\n)+Pattern. shown\nHeatWave shown\n(.*\n)*Multiplier = \"2\"", game.Output);
 		}
 
 		[Fact]
@@ -120,7 +129,6 @@ namespace Tests
 			Assert.Contains("field of view 45,", screens[2]);
 			Assert.Contains("Plane Ground: Level1, dissolve 0,", screens[2]);
 			Assert.Contains("fish-eye -0.2", screens[2]);
-			double Offset(string s) => double.Parse(Regex.Match(s, "Ground: .*texture offset \\(0.00, ([0-9.]+)\\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 			Assert.InRange(Offset(screens[2]) - Offset(screens[0]), 1.0, 1.3);
 			game.Shows("PickupEffect shown", "PickupEffect hidden");
 		}
