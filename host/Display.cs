@@ -7,6 +7,8 @@ public static class Display
 {
 	static string F(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
 
+	static bool White(Color c) => c.r == 1 && c.g == 1 && c.b == 1;
+
 	static bool Visible(GameObject o)
 	{
 		for (var t = o.transform; t != null; t = t.parent)
@@ -30,7 +32,7 @@ public static class Display
 			if (label != null && label.text != "")
 			{
 				var row = o.transform.parent != null ? o.transform.parent.GetComponent<LeaderboardNode>() : null;
-				Engine.Say("  " + o.name + ": " + label.text + (row != null && row.uiColor.enabled ? "  <- you" : ""));
+				Engine.Say("  " + o.name + ": " + label.text + (White(label.color) ? "" : " (" + label.color + ")") + (row != null && !White(row.backgroundSprite.color) ? "  <- you" : ""));
 			}
 		}
 		foreach (var text in GUI.Texts) Engine.Say("  Text: " + text.Replace("\n", " "));

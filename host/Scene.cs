@@ -103,7 +103,7 @@ public static class Scene
 		return root.MakePrefab().transform;
 	}
 
-	/// <summary>A tutorial step's pattern: one set that calls the next copy of itself once it has passed.</summary>
+	/// <summary>A tutorial step's pattern: one set that calls the next copy of itself once it has passed, its pickups shown again each time.</summary>
 	static Transform TutorialPattern(string name, Action<Transform> fill)
 	{
 		var root = Make(name);
@@ -111,6 +111,11 @@ public static class Scene
 		var set = Set(root.transform, 1, true);
 		set.callPosition = 0;
 		fill(set.transform);
+		set.gameObject.Add<PickUpRandomizer>(r =>
+		{
+			r.pickUps = new GameObject[0];
+			r.permanentPickup = set.GetComponentsInChildren<BoxCollider>().Select(b => b.gameObject).Where(g => g.tag == "MultiplierPickUps").ToArray();
+		});
 		return root.MakePrefab().transform;
 	}
 
@@ -195,7 +200,7 @@ public static class Scene
 		var left = Plane("LeftWall", -Width - 1, 0);
 		var right = Plane("RightWall", Width + 1, 0);
 		foreach (var (name, x, y) in new[] { ("TopLeftCorner", -Width, Height), ("TopRightCorner", Width, Height), ("BottomLeftCorner", -Width, -Height), ("BottomRightCorner", Width, -Height) })
-			Box(name, name, null, x, y, 0, 4, 4, 60);
+			Box(name, name, null, x, y, 0, 3, 3, 60);
 
 		// The player: movement, controls, interaction, state and its slam clip, the tilting mesh and hitbox.
 		var player = Make("Player", null, 0, -Height, 0);
@@ -237,16 +242,16 @@ public static class Scene
 		var nineB = Pattern("LevelNineB", false, true);
 		var steps = new[]
 		{
-			TutorialPattern("StepOneUp", s => { Pickup(s, 0, Height, 0, 2 * Width + 4); Block(s, 0, -Height, 0, "TutorialBlocks", 2 * Width + 4); }),
-			TutorialPattern("StepOneDown", s => { Pickup(s, 0, -Height, 0, 2 * Width + 4); Block(s, 0, Height, 0, "TutorialBlocks", 2 * Width + 4); }),
-			TutorialPattern("StepTwo", s => { Pickup(s, -Width + 2, -Height, 0, 4); Block(s, 3, -Height, 0, "TutorialBlocks", 14); }),
-			TutorialPattern("StepThree", s =>
+			TutorialPattern("FlipUpPattern", s => { Pickup(s, 0, Height, 0, 2 * Width + 4); Block(s, 0, -Height, 0, "TutorialBlocks", 2 * Width + 4); }),
+			TutorialPattern("FlipDownPattern", s => { Pickup(s, 0, -Height, 0, 2 * Width + 4); Block(s, 0, Height, 0, "TutorialBlocks", 2 * Width + 4); }),
+			TutorialPattern("MovePattern", s => { Pickup(s, -6, -Height, 0, 4); Block(s, 4, -Height, 0, "TutorialBlocks", 14); }),
+			TutorialPattern("WallPattern", s =>
 			{
 				Pickup(s, -Width, 0, 0, 4, 2 * Height);
 				Block(s, 0, -Height, 0, "TutorialBlocks", 2 * Width - 4);
 				Block(s, 0, Height, 0, "TutorialBlocks", 2 * Width - 4);
 			}),
-			TutorialPattern("StepFour", s => Pickup(s, 0, -Height, 0, 2 * Width + 4)),
+			TutorialPattern("MeterPattern", s => Pickup(s, 0, -Height, 0, 2 * Width + 4)),
 		};
 		var blockPool = Make("BlockPatternPool").Add<SpawnPool>(p => { p.poolName = "BlockPatternPool"; p.prefabs.AddRange(new[] { patternA, patternB, nineA, nineB }); });
 		achievementEffect = Effect("AchievementEffect", 2f, true);
@@ -303,7 +308,8 @@ public static class Scene
 		// The tutorial's instructions, prompt and final message.
 		var tutorial = Make("TutorialUI", ui).transform;
 		GameObject Step(string name, string text) => Label(name, tutorial, text).gameObject.Hidden();
-		var prompt = Label("TutorialPrompt", tutorial);
+		var promptPanel = Panel("TutorialPromptPanel", tutorial, 0f);
+		var prompt = Label("TutorialPrompt", promptPanel.transform);
 		Make("Tutorial").Add<TutorialManager>(t =>
 		{
 			t.stepOneInstruction = Step("StepOne", "PRESS UP TO FLIP");
@@ -311,10 +317,10 @@ public static class Scene
 			t.stepThreeInstruction = Step("StepThree", "HOLD A SIDE INTO A CORNER TO RIDE THE WALL");
 			t.stepFourInstruction = Step("StepFour", "COLLECT CUBES TO FILL THE METER");
 			t.stepFiveInstruction = Step("StepFive", "GET READY");
-			t.tutorialPromptLabel = prompt; t.tutorialPromptAnimator = prompt.gameObject.Clips(Clip("Prompt", 1f, null));
+			t.tutorialPromptLabel = prompt; t.tutorialPromptAnimator = prompt.gameObject.Clips(Clip("Prompt", 1.5f, p => promptPanel.alpha = p < 1 ? 1 : 0));
 			t.step1BlockSet1 = steps[0]; t.step1BlockSet2 = steps[1]; t.step2BlockSet1 = steps[2]; t.step3BlockSet1 = steps[3]; t.step4BlockSet1 = steps[4];
 			t.finalMessages = new[] { "FLAWLESS CALIBRATION", "CALIBRATION COMPLETE WITH ERRORS" };
-			t.finalMessageLabel = Label("FinalMessage", tutorial);
+			t.finalMessageLabel = Label("FinalMessage", t.stepFiveInstruction.transform);
 		});
 		if (!intro)
 		{

@@ -315,6 +315,7 @@ namespace UnityEngine
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 		public Component[] GetComponents() => gameObject.GetComponents();
+		public T[] GetComponentsInChildren<T>() where T : class => gameObject.GetComponentsInChildren<T>();
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
 	}
 

@@ -30,7 +30,7 @@ namespace Tests
 		public void KeysMoveFlipAndRideRoundAllFourCorners()
 		{
 			var game = Run("LeftArrow+RightArrow 0.3\nscreen\nLeftArrow 0.2\nscreen\nLeftArrow 0.3\nLeftArrow 0.4\nscreen\nLeftArrow 0.4\nscreen\n"
-				+ "LeftArrow 0.4\nLeftArrow 0.4\nscreen\nLeftArrow 0.4\nLeftArrow 0.4\nscreen\nW\nwait 0.3\nscreen\nSpace\nwait 0.3\nscreen\n");
+				+ "LeftArrow 0.4\nLeftArrow 0.5\nscreen\nLeftArrow 0.3\nLeftArrow 0.4\nscreen\nW\nwait 0.3\nscreen\nSpace\nwait 0.3\nscreen\n");
 			var players = Screens(game).Select(s => Regex.Match(s, "Player: .*").Value).ToArray();
 			Assert.StartsWith("Player: ground plane at (0.0, -6.0", players[0]);
 			Assert.Matches("ground plane at \\(-[1-9].*tilt [1-9]", players[1]);
