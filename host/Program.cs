@@ -49,9 +49,10 @@ public static class Program
 				break;
 			case "button":
 			case "touch":
-				Input.buttons.Add(w[1]);
+				var names = w[1].Split('+');
+				Input.buttons.UnionWith(names);
 				Frames(Seconds(w, 2));
-				Input.buttons.Remove(w[1]);
+				Input.buttons.ExceptWith(names);
 				Frames(1);
 				break;
 			case "tilt":

@@ -296,7 +296,7 @@ public static class Scene
 			h.pausePanel = Engine.Objects.First(o => o.name == "PausePanel").GetComponent<UIPanel>();
 			h.gameOverManager = gameOver;
 		});
-		if (kind == "demo") Label("DemoMessage", ui).gameObject.Add<DemoGameOverMessage>(d => d.messageLabel = d.GetComponent<UILabel>());
+		if (kind == "demo") Label("DemoMessage", gameOver.transform).gameObject.Add<DemoGameOverMessage>(d => d.messageLabel = d.GetComponent<UILabel>());
 		if (kind == "demo-menu")
 		{
 			var menu = Make("DemoMenu", ui);

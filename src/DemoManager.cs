@@ -28,11 +28,10 @@ public class DemoManager : MonoBehaviour {
 			gameManager.SaveGameData();
 			BlockPatternManager.Instance.DespawnAllBlockPatterns();
 			LevelManager.Instance.SetMenuSpeed();
-			// These stop only coroutines started on this component, not the GameManager routines
-			// with the same names.
-			StopCoroutine("CountTime");
-			StopCoroutine("DepleteMultiplierMeter");
-			StopCoroutine("CountScore");
+			// Stops the GameManager routines, so the next run counts time and score once.
+			gameManager.StopCoroutine("CountTime");
+			gameManager.StopCoroutine("DepleteMultiplierMeter");
+			gameManager.StopCoroutine("CountScore");
 			FOVManager.Instance.StartWarpSpeed();
 			FishEyeController.Instance.InterpolateFishEye(true);
 			GameManager.currentPlane = VelociboxPlane.ground;

@@ -166,7 +166,10 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
 		public static bool anyKeyDown => keys.Any(k => !lastKeys.Contains(k));
-		public static bool GetButton(string name) => buttons.Contains(name);
+		/// <summary>The input manager's buttons that keys also press.</summary>
+		static readonly Dictionary<string, KeyCode> bindings = new Dictionary<string, KeyCode> { { "Up", KeyCode.UpArrow }, { "Down", KeyCode.DownArrow } };
+
+		public static bool GetButton(string name) => buttons.Contains(name) || bindings.TryGetValue(name, out var key) && keys.Contains(key);
 		public static bool GetButtonDown(string name) => buttons.Contains(name) && !lastButtons.Contains(name);
 		internal static bool ButtonUp(string name) => !buttons.Contains(name) && lastButtons.Contains(name);
 		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
