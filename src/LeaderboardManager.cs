@@ -172,7 +172,8 @@ public class LeaderboardManager : MonoBehaviour {
             }
         }
 
-        if(uiPanel.alpha == 0.0f) {
+        // Fades back in when hidden or still fading out after a page fetch.
+        if(uiPanel.alpha != 1.0f) {
             panelAlphaTween.PlayForward();
         }
     }
@@ -295,7 +296,7 @@ public class LeaderboardManager : MonoBehaviour {
             string scoreRange = ScoreoidManager.bottomRange + "," + ScoreoidManager.topRange;
 
             ScoreoidManager.Instance.GetRankingLeaderboard(scoreRange);
-        } else if(playerIndex != (jNode.Count - 10)) {
+        } else if(playerIndex < (jNode.Count - 10)) {
             playerIndex++;
             MasterAudio.PlaySoundAndForget("NavigationDown");
             curRankSelection++;
