@@ -33,6 +33,7 @@ public class UIPanel : MonoBehaviour
 	void Report(bool was) { if (was != visible) Engine.Say("Panel " + name + (visible ? " shown" : " hidden")); }
 }
 
+/// <summary>A text field; Return submits it and leaves it unselected until it is selected again.</summary>
 public class UIInput : MonoBehaviour
 {
 	string content = string.Empty;
@@ -44,6 +45,7 @@ public class UIInput : MonoBehaviour
 	{
 		if (isSelected && Input.GetKeyDown(KeyCode.Return))
 		{
+			isSelected = false;
 			foreach (var handler in onSubmit) handler();
 		}
 	}

@@ -51,8 +51,10 @@ namespace Tests
 		{
 			var game = new Game("TutorialPlayed=1");
 			game.Settings["RIGGED_PATTERNS"] = "1";
-			game.Play(Game.SignIn() + Game.StartRun + "LeftArrow 0.3\nwait 2.3\n" + string.Concat(Enumerable.Repeat("screen\nwait 0.25\n", 7)) + "RightArrow 0.3\nwait 8\n");
-			var offsets = Screens(game).Select(Offset).ToList();
+			game.Play(Game.SignIn() + Game.StartRun + "screen\nLeftArrow 0.3\nwait 2.3\n" + string.Concat(Enumerable.Repeat("screen\nwait 0.25\n", 7)) + "RightArrow 0.3\nwait 8\n");
+			var first = Screens(game)[0];
+			Assert.Equal((4, 3), (Regex.Matches(first, "Ahead: MultiplierPickUps").Count, Regex.Matches(first, "Ahead: Blocks").Count));
+			var offsets = Screens(game).Skip(1).Select(Offset).ToList();
 			var steps = offsets.Zip(offsets.Skip(1), (a, b) => b - a).ToList();
 			Assert.InRange(steps.Min(), 0, 0.03);
 			Assert.InRange(steps.Max(), 0.06, 0.1);
@@ -85,7 +87,7 @@ namespace Tests
 			var game = new Game("TutorialPlayed=1");
 			game.Settings["MULTIPLIER_OVERRIDE"] = "9";
 			game.Play(Game.SignIn() + Game.StartRun + "wait 2.5\nscreen\nwait 5\nscreen\n");
-			game.Shows("Sound: Charge", "Time scale 0.07", "Time scale 1", "Max shown");
+			game.Shows("Sound: Charge", "Time scale 0.07", "Time scale 1", "Max shown", "\nHeatWave shown", "Sound: Multiplier\nSound: CubeSlam\nSound: Disintegrate", "\nHeatWave shown");
 			Assert.Contains("time scale 0.07", Screens(game)[0]);
 			var after = Screens(game)[1];
 			Assert.Contains("Max: MAX", after);

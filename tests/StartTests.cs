@@ -31,7 +31,9 @@ namespace Tests
 		[Fact]
 		public void SignInConfirmsTheNameInCapitalsThenShowsTheTitle()
 		{
-			var game = new Game().Play("Return\ntype PLAYER\nReturn\nmouse\nbutton GamePadStart\nwait 1\n");
+			var game = new Game().Play("Return\ntype bob\nmouse\ntype PLAYER\nReturn\nwait 1\n");
+			Assert.DoesNotContain("bob", game.Output);
+			Assert.Contains("NameInput = \"PLAYER\"", game.Output);
 			Assert.DoesNotContain("ConfirmedName", game.Output);
 			game.Play("type alice\nbutton GamePadStart\nwait 2.5\nscreen\n");
 			game.Shows("ConfirmedName = \"ALICE\"", "Sound: Confirm", "SignIn plays HideSignIn", "Log: WWW Error", "Title plays ShowTitleScreen", "Panel Title shown", "Panel SignIn hidden");
