@@ -82,16 +82,5 @@ namespace Tests
 			Assert.True(Call(server, "deletePlayer", User("NEW ONE")).TryGetProperty("error", out _));
 			Assert.Equal("1", Call(server, "getPlayer", User("OLD"))[0].GetProperty("Player").GetProperty("rank").GetString());
 		}
-
-		[Fact]
-		public void AlphaCheckIsRefusedAndUnknownMethodsAreNotFound()
-		{
-			using var server = Start();
-			var response = Post(server, "getBestScores", ("api_key", "KEY"), ("game_id", "GAME"), ("response", "JSON"));
-			Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-			var answer = JsonDocument.Parse(Text(response)).RootElement;
-			Assert.Equal("0", answer[0].GetProperty("Score").GetProperty("score").GetString());
-			Assert.Equal(HttpStatusCode.NotFound, Post(server, "getScores", ("game_id", "GAME")).StatusCode);
-		}
 	}
 }

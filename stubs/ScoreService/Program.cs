@@ -103,13 +103,8 @@ namespace ScoreService
 			if (method == "getPlayers")
 			{
 				var order = players.OrderByDescending(p => p.Value).ThenBy(p => p.Key, StringComparer.Ordinal).ToList();
-				int from = 1, to = order.Count;
-				var range = limit?.Split(',');
-				if (range != null && (!int.TryParse(range[0], out from) || range.Length > 1 && !int.TryParse(range[1], out to)))
-					throw new FormatException("limit must be \"FROM,TO\" or \"COUNT\"");
-				if (range?.Length == 1) (from, to) = (1, from);
-				from = Math.Max(from, 1);
-				to = Math.Min(to, order.Count);
+				var range = limit.Split(',');
+				int from = Math.Max(int.Parse(range[0]), 1), to = Math.Min(int.Parse(range[1]), order.Count);
 				var slice = order.Skip(from - 1).Take(Math.Max(0, to - from + 1));
 				return JsonSerializer.Serialize(slice.Select(p => new { Player = new { username = p.Key, best_score = p.Value.ToString() } }));
 			}
