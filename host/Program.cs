@@ -14,7 +14,12 @@ public static class Program
 	public static int Run(string[] args, TextReader input, TextWriter output, bool alphaCheck)
 	{
 		Engine.Output = output.WriteLine;
-		Scene.Build(args.FirstOrDefault(a => !a.StartsWith("--")) ?? "main", args.Contains("--touch"), args.Contains("--tilt"), alphaCheck);
+		try { Scene.Build(args.FirstOrDefault(a => !a.StartsWith("--")) ?? "main", args.Contains("--touch"), args.Contains("--tilt"), alphaCheck); }
+		catch (ArgumentException e)
+		{
+			output.WriteLine(e.Message + "; the scenes are main, demo, demo-menu, quickstart and blur");
+			return 2;
+		}
 		Frames(1);
 		string line;
 		while (!Engine.quit && (line = input.ReadLine()) != null)

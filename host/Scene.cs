@@ -40,13 +40,11 @@ public static class Scene
 	}
 
 	/// <summary>A panel that its TweenAlpha fades in and out; the handlers run at either end of a fade.</summary>
-	static UIPanel Panel(string name, Transform parent, float alpha, params Action<GameObject>[] onFinished)
+	static UIPanel Panel(string name, Transform parent, float alpha, params Action[] onFinished)
 	{
 		var go = Make(name, parent);
-		var panel = go.Add<UIPanel>(p => p.alpha = alpha);
-		var tween = go.Add<TweenAlpha>(t => t.tweenFactor = alpha);
-		foreach (var handler in onFinished) tween.onFinished.Add(() => handler(go));
-		return panel;
+		go.Add<TweenAlpha>(t => { t.tweenFactor = alpha; t.onFinished.AddRange(onFinished); });
+		return go.Add<UIPanel>(p => p.alpha = alpha);
 	}
 
 	static GameObject Box(string name, string tag, Transform parent, float x, float y, float z, float w, float h, float d = 30f)
@@ -190,7 +188,7 @@ public static class Scene
 		Renderer Plane(string name, float x, float y)
 		{
 			var go = Make(name, null, x, y, 500);
-			var r = go.Add<Renderer>(x1 => { x1.material = new Material("Level1"); x1.material.SetFloat("_Cutoff", 1f); });
+			var r = go.Add<Renderer>(renderer => { renderer.material = new Material("Level1"); renderer.material.SetFloat("_Cutoff", 1f); });
 			go.Add<TextureAnimator>(t => t.axis = new Vector2(0, 1));
 			go.Add<MaterialSwapper>(m => m.materials = materials);
 			return r;
@@ -288,14 +286,9 @@ public static class Scene
 		level.Add<UINoiseManager>(u => { u.noise = noise; u.dust = dust; });
 
 		var ui = Make("UI").transform;
-		Hud(ui, game);
+		var (hud, pause) = Hud(ui);
 		var gameOver = GameOver(ui);
-		Make("Hud").Add<HudManager>(h =>
-		{
-			h.gameHudPanel = Engine.Objects.First(o => o.name == "GameHud").GetComponent<UIPanel>();
-			h.pausePanel = Engine.Objects.First(o => o.name == "PausePanel").GetComponent<UIPanel>();
-			h.gameOverManager = gameOver;
-		});
+		Make("Hud").Add<HudManager>(h => { h.gameHudPanel = hud; h.pausePanel = pause; h.gameOverManager = gameOver; });
 		if (kind == "demo") Label("DemoMessage", gameOver.transform).gameObject.Add<DemoGameOverMessage>(d => d.messageLabel = d.GetComponent<UILabel>());
 		if (kind == "demo-menu")
 		{
@@ -330,9 +323,11 @@ public static class Scene
 		Menus(ui, levelCamera, steps);
 	}
 
-	static void Hud(Transform ui, GameManager game)
+	/// <summary>The HUD and pause panels with their displays and buttons, and the achievement prompt.</summary>
+	static (UIPanel, UIPanel) Hud(Transform ui)
 	{
-		var hud = Panel("GameHud", ui, 1f).transform;
+		var panel = Panel("GameHud", ui, 1f);
+		var hud = panel.transform;
 		Label("Score", hud).gameObject.Add<ScoreDisplay>(s => s.scoreLabel = s.GetComponent<UILabel>());
 		Label("Multiplier", hud).gameObject.Add<MultiplierDisplay>();
 		var meter = Make("Meter", hud);
@@ -367,6 +362,7 @@ public static class Scene
 			a.multiplierAchievementEffect = achievementEffect;
 			a.multiplierBoxTransform = box.transform;
 		});
+		return (panel, pausePanel);
 	}
 
 	static GameOverManager GameOver(Transform ui)
@@ -456,7 +452,7 @@ public static class Scene
 
 		// Settings with its menu and the field of view button.
 		SettingsManager settings = null;
-		var settingsPanel = Panel("Settings", ui, 0f, g => settings.ActivateNavigations(), g => settings.StartListeningForInputs());
+		var settingsPanel = Panel("Settings", ui, 0f, () => settings.ActivateNavigations(), () => settings.StartListeningForInputs());
 		var settingsMenu = Make("SettingsMenu", settingsPanel.transform);
 		var options = new[] { ("Sound", "SOUND"), ("Music", "MUSIC"), ("Tutorial", "TUTORIAL"), ("BackButton", "BACK") }
 			.Select(o => Label(o.Item1, settingsMenu.transform, o.Item2).gameObject).ToArray();
@@ -478,7 +474,7 @@ public static class Scene
 
 		// Statistics, achievements and credits.
 		StatisticsManager statistics = null;
-		var statisticsPanel = Panel("Statistics", ui, 0f, g => statistics.StartListeningForInputs());
+		var statisticsPanel = Panel("Statistics", ui, 0f, () => statistics.StartListeningForInputs());
 		UILabel Stat(string name) => Label(name, statisticsPanel.transform);
 		statistics = statisticsPanel.gameObject.Add<StatisticsManager>(m =>
 		{
@@ -487,7 +483,7 @@ public static class Scene
 			m.totalSessionsLabel = Stat("SessionsStat"); m.averageSessionLabel = Stat("AverageSessionStat"); m.cubesCollectedLabel = Stat("CubesStat");
 		});
 		AchievementsManager achievements = null;
-		var achievementsPanel = Panel("Achievements", ui, 0f, g => achievements.StartListeningForInputs());
+		var achievementsPanel = Panel("Achievements", ui, 0f, () => achievements.StartListeningForInputs());
 		achievements = achievementsPanel.gameObject.Add<AchievementsManager>(m =>
 		{
 			m.tweenAlpha = achievementsPanel.GetComponent<TweenAlpha>(); m.uiPanel = achievementsPanel;
@@ -497,13 +493,13 @@ public static class Scene
 			m.achievementLabels = Enumerable.Range(1, 9).Select(i => Label("BadgeLabel" + i, achievementsPanel.transform, "LEVEL " + i)).ToArray();
 		});
 		CreditsManager credits = null;
-		var creditsPanel = Panel("Credits", ui, 0f, g => credits.StartListeningForInputs());
+		var creditsPanel = Panel("Credits", ui, 0f, () => credits.StartListeningForInputs());
 		Label("CreditsText", creditsPanel.transform, "MADE BY ITS DEVELOPERS");
 		credits = creditsPanel.gameObject.Add<CreditsManager>(m => { m.tweenAlpha = creditsPanel.GetComponent<TweenAlpha>(); m.uiPanel = creditsPanel; });
 
 		// The leaderboard's ten rows and the loading screen.
 		LeaderboardManager board = null;
-		var boardPanel = Panel("Leaderboard", ui, 0f, g => board.StartListeningForInputs());
+		var boardPanel = Panel("Leaderboard", ui, 0f, () => board.StartListeningForInputs());
 		var rows = Enumerable.Range(0, 10).Select(i =>
 		{
 			var row = Make("Row" + i, boardPanel.transform);
