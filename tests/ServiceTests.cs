@@ -87,6 +87,15 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DownStopsOnceAShortListsLastRowsShow()
+		{
+			using var service = Service(4, "ALICE 99945");
+			var game = Leaderboard(service, "DownArrow\nDownArrow\nscreen\n");
+			Assert.Contains("Rank0: 0000005  <- you", Rows(game, 2));
+			Assert.DoesNotContain("Sound: NavigationDown", game.After("Panel Leaderboard shown"));
+		}
+
+		[Fact]
 		public void UpAtAPageTopFetchesThePreviousHundred()
 		{
 			using var service = Service(250, "ALICE 98955");
