@@ -57,7 +57,7 @@ public class UIButton : MonoBehaviour
 	public void Click() { foreach (var handler in onClick) handler(); }
 }
 
-/// <summary>Moves a tweenFactor from 0 to 1 (forward) or back over its duration, in real time.</summary>
+/// <summary>Moves its factor from 0 to 1 (forward) or back over its duration, in real time, and calls onFinished at either end.</summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 0.5f;
