@@ -178,13 +178,7 @@ namespace UnityEngine
 					map[comp] = n;
 				}
 			}
-			foreach (var s in sources.Skip(1))
-			{
-				var t = (Transform)map[s.transform];
-				t.SetParent((Transform)map[s.transform.parent]);
-				t.localPosition = s.transform.localPosition;
-				t.localRotation = s.transform.localRotation;
-			}
+			foreach (var s in sources.Skip(1)) ((Transform)map[s.transform]).SetParent((Transform)map[s.transform.parent], false);
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
 			foreach (var s in sources) { var c = (GameObject)map[s]; c.inScene = true; Engine.objects.Add(c); }
@@ -458,14 +452,14 @@ namespace UnityEngine
 
 		public Transform parent { get => parentField; set => SetParent(value); }
 
-		/// <summary>Re-parents keeping the world position and rotation, as the engine does.</summary>
-		public void SetParent(Transform p)
+		/// <summary>Re-parents, by default keeping the world position and rotation, as the engine does.</summary>
+		public void SetParent(Transform p, bool worldPositionStays = true)
 		{
 			var pos = position; var rot = rotation;
 			if (parentField != null) parentField.children.Remove(this);
 			parentField = p;
 			if (p != null) p.children.Add(this);
-			position = pos; rotation = rot;
+			if (worldPositionStays) { position = pos; rotation = rot; }
 		}
 
 		public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
