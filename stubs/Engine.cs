@@ -438,8 +438,6 @@ namespace UnityEngine
 		{
 			Engine.invokes.Add(new Invocation { target = this, method = methodName, at = Time.time + time });
 		}
-
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
 	}
 
 	public class Transform : Component
@@ -487,8 +485,6 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string childName) => children.FirstOrDefault(c => c.name == childName);
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 

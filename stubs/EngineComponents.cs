@@ -54,7 +54,7 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger = true;
+		public bool enabled = true;
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -98,7 +98,6 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip c) { clips[c.name] = c; if (clip == null) clip = c; }
 		public AnimationClip GetClip(string clipName) => clips.TryGetValue(clipName, out var c) ? c : null;
-		public bool isPlaying => playing != null;
 
 		public bool Play() => clip != null && Play(clip.name);
 		public bool Play(string clipName)
@@ -129,7 +128,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public struct Touch { public int fingerId; public TouchPhase phase; public Vector2 position; }
+	public struct Touch { public TouchPhase phase; }
 
 	public enum KeyCode
 	{
@@ -159,7 +158,7 @@ namespace UnityEngine
 			lastButtons.Clear(); lastButtons.UnionWith(buttons);
 			lastMouse = mouseButton;
 			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
-			for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { fingerId = touches[i].fingerId, phase = TouchPhase.Stationary };
+			for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { phase = TouchPhase.Stationary };
 		}
 
 		public static bool GetKey(KeyCode key) => keys.Contains(key);

@@ -129,8 +129,7 @@ namespace UnityEngine
 		public static float deltaTime => frameTime * scale;
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
-		internal static void Advance() { time += deltaTime; realtimeSinceStartup += frameTime; }
+		internal static void Advance() { time += deltaTime; }
 	}
 
 	public static class Debug
@@ -153,7 +152,7 @@ namespace UnityEngine
 		public static int GetQualityLevel() => level;
 	}
 
-	public static class RenderSettings { public static Color fogColor; public static bool fog = true; }
+	public static class RenderSettings { public static Color fogColor; }
 
 	public static class GUI
 	{
