@@ -92,11 +92,14 @@ public static class Scene
 				});
 		}
 		var sets = root.GetComponentsInChildren<BlockSet>();
-		if (pause) { sets[1].pauseTime = 0.5f; sets[1].pausePosition = 300; }
+		if (pause) { sets[1].pauseTime = 1f; sets[1].pausePosition = 260; }
 		if (levelNine)
 		{
 			Box("SlowMo", "SlowMo", sets[0].transform, 0, 0, -60, 2 * Width + 4, 2 * Height + 4);
-			Box("FinalPickUp", "FinalMultiplierPickUp", sets[0].transform, 0, 0, 60, 2 * Width + 4, 2 * Height + 4);
+			// The final pickup is a permanent one of its set, shown again each time the pool reuses the pattern;
+			// a ceiling block stands inside the slow motion.
+			sets[0].GetComponent<PickUpRandomizer>().permanentPickup = new[] { Box("FinalPickUp", "FinalMultiplierPickUp", sets[0].transform, 0, 0, 60, 2 * Width + 4, 2 * Height + 4) };
+			Block(sets[0].transform, 0, Height, 0);
 		}
 		return root.MakePrefab().transform;
 	}
@@ -287,7 +290,7 @@ public static class Scene
 
 		var ui = Make("UI").transform;
 		var (hud, pause) = Hud(ui);
-		var gameOver = GameOver(ui);
+		var gameOver = GameOver(ui, intro);
 		Make("Hud").Add<HudManager>(h => { h.gameHudPanel = hud; h.pausePanel = pause; h.gameOverManager = gameOver; });
 		if (kind == "demo") Label("DemoMessage", gameOver.transform).gameObject.Add<DemoGameOverMessage>(d => d.messageLabel = d.GetComponent<UILabel>());
 		if (kind == "demo-menu")
@@ -365,18 +368,19 @@ public static class Scene
 		return (panel, pausePanel);
 	}
 
-	static GameOverManager GameOver(Transform ui)
+	/// <summary>Game over, its content on the page at -1620, and its menu: Replay, and Menu where the scene has a title.</summary>
+	static GameOverManager GameOver(Transform ui, bool intro)
 	{
 		var panel = Panel("GameOver", ui, 0f);
 		var go = panel.gameObject;
-		var content = Make("Content", go.transform);
+		var content = Make("Content", go.transform, -1620);
 		var arrows = new[] { "LeftArrow", "RightArrow" }.Select(n => Make(n, go.transform).Add<UISprite>()).ToArray();
 		var manager = go.Add<GameOverManager>(g =>
 		{
 			g.gameOverPanel = panel;
 			g.gameOverAnimation = go.Clips(
 				Clip("GameOverHidden", 0.01f, p => panel.alpha = 0),
-				Clip("ShowGameOver", 1.5f, p => panel.alpha = p, (0.5f, "CheckMultiplierAchievement"), (0.6f, "CheckHighScoreAchievement"),
+				Clip("ShowGameOver", 1.5f, p => { panel.alpha = p; content.transform.localPosition = new Vector3(-1620, 0, 0); }, (0.5f, "CheckMultiplierAchievement"), (0.6f, "CheckHighScoreAchievement"),
 					(1.5f, "ActivateNavigations"), (1.5f, "StartListeningForGameOverScoreMenuInputs")),
 				Clip("HideGameOver", 0.5f, p => panel.alpha = 1 - p, (0.5f, "StopListeningForGameOverScoreMenuInputs")));
 			g.scoreLabel = Label("GameOverScore", content.transform);
@@ -393,14 +397,14 @@ public static class Scene
 		var menu = Make("GameOverMenu", go.transform);
 		var selectionBox = Make("GameOverSelectionBox", menu.transform);
 		var replay = Label("Replay", menu.transform, "REPLAY").gameObject;
-		var toMenu = Label("Menu", menu.transform, "MENU").gameObject;
+		var toMenu = intro ? Label("Menu", menu.transform, "MENU").gameObject : null;
 		var navigation = menu.Add<MenuNavigation>(m =>
 		{
-			m.navigationMenu = NavigationMenu.gameOverMenu; m.selections = new[] { replay.transform, toMenu.transform }; m.buttons = new GameObject[0];
+			m.navigationMenu = NavigationMenu.gameOverMenu; m.selections = intro ? new[] { replay.transform, toMenu.transform } : new[] { replay.transform }; m.buttons = new GameObject[0];
 			m.selectionBoxTransform = selectionBox.transform; m.selectionBoxAnimation = selectionBox.Clips(Clip("Pulse", 0.3f, null));
 		});
 		replay.Add<ReplayButton>(r => r.menuNavigation = navigation);
-		toMenu.Add<MenuButton>(r => r.menuNavigation = navigation);
+		toMenu?.Add<MenuButton>(r => r.menuNavigation = navigation);
 		Make("HighScoreBanner", go.transform).Add<HighScoreBannerManager>(h => h._animation = h.gameObject.Clips(Clip("ShowNewHighScore", 2f, null)));
 		return manager;
 	}

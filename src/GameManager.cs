@@ -100,6 +100,7 @@ public class GameManager : MonoBehaviour {
 		score = 0;
 		scorePool = -1;
 		scoreChain = 1;
+		scoreChainTime = -1;
 		
 		didAchieveScoreChainTwo = false;
 		
@@ -124,6 +125,7 @@ public class GameManager : MonoBehaviour {
 	
 	public void StopGame(){ //GAME OVER BECAUSE OF SCORE OR TIME
 		gameState = GameState.gameStopped;
+		Time.timeScale = 1f;
 		SaveGameData();
 		scoreChain = 1;
 		BlockPatternManager.Instance.DespawnAllBlockPatterns();

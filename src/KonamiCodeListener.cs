@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds a string of recognised key presses; it resets after 1 s with no new key or on any other
-/// key.
+/// Builds a string of recognised key presses; it resets after 1 s with no new key, on any other
+/// key or on a match.
 /// </summary>
 public class KonamiCodeListener : MonoBehaviour {
 	private string keyLog = string.Empty;
@@ -50,6 +50,7 @@ public class KonamiCodeListener : MonoBehaviour {
 			// Exact match only, so extra keys logged before the sequence stop it from matching
 			// until the log resets.
 			if(keyLog == "UUDDLRLRBA"){
+				keyLog = string.Empty;
 				refreshTime = 0f;
 				isRecording = false;
 				RetroManager.Instance.ToggleRetro();

@@ -58,6 +58,8 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void SetSpeedsBasedOnMultiplierLevel(int _multiplier)
     {
+        // A pause that a despawn cut short must not slow the new run or level.
+        timeDilation = 1;
         switch (_multiplier)
         {
             case 0:

@@ -2,15 +2,18 @@ using UnityEngine;
 
 public class PauseButton : MonoBehaviour
 {
+    float resumeTimeScale = 1.0f;
+
     public void TogglePause()
     {
-        if (Time.timeScale == 1.0f)
+        if (Time.timeScale != 0.0f)
         {
+            resumeTimeScale = Time.timeScale;
             Time.timeScale = 0.0f;
         }
         else
         {
-            Time.timeScale = 1.0f;
+            Time.timeScale = resumeTimeScale;
         }
     }
 }

@@ -38,6 +38,12 @@ public class PlayerController : MonoBehaviour
 			// also read there as a flip.
 			yield return null;
 			
+			// Coroutines run on while the component is disabled; the controls are off then.
+			if(!enabled)
+			{
+				continue;
+			}
+			
 			if(gamePadEnabled == true)
 			{
 				if(	Input.GetKeyDown(KeyCode.RightArrow) 

@@ -8,6 +8,7 @@ public class StartRunButton : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return))
         {
             StartRun();
+            enabled = false;
         }
     }
 

@@ -74,6 +74,15 @@ namespace Tests
 			game.Shows("Time scale 0", "Panel PausePanel shown", "Time scale 1", "Panel PausePanel hidden", "Panel GameHud shown");
 		}
 
+		[Fact]
+		public void PauseInTheSlowMotionStopsTimeAndResumeGoesBackToIt()
+		{
+			var game = new Game("TutorialPlayed=1");
+			game.Settings["MULTIPLIER_OVERRIDE"] = "9";
+			game.Play(Game.SignIn() + Game.StartRun + "wait 2\nclick PauseButton\nwait 1\nclick ResumeButton\n");
+			game.Shows("Time scale 0.07\n", "Time scale 0\n", "Panel PausePanel shown", "Time scale 0.07\n", "Panel GameHud shown");
+		}
+
 		const string OpenStatistics = "DownArrow\nDownArrow\nDownArrow\nReturn\nwait 1\nscreen\nReturn\nwait 1.5\nDownArrow\n";
 
 		[Fact]
@@ -107,7 +116,7 @@ namespace Tests
 		[Fact]
 		public void TheKonamiCodeTogglesTheRetroEffectsAndAWrongKeyResetsIt()
 		{
-			var game = new Game().Play(Game.SignIn() + Konami + "wait 1\n" + Konami.Replace("B\n", "Space\nB\n") + "wait 1.2\n" + Konami);
+			var game = new Game().Play(Game.SignIn() + Konami + "wait 2\n" + Konami + "wait 2\n" + Konami.Replace("B\n", "Space\nB\n"));
 			game.Shows("Sound: Secret", "CC_Pixelate on", "CC_AnalogTV on", "Sound: Secret", "CC_Pixelate off", "CC_AnalogTV off");
 			Assert.Equal(2, game.Count("Sound: Secret"));
 		}

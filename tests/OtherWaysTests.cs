@@ -31,6 +31,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ConfirmingReplayWithTheGamepadFlipsNothing()
+		{
+			var game = Run("wait 3\nUpArrow\nwait 5\nbutton GamePadJump\nwait 3\nscreen\n");
+			game.Shows("Panel GameOver shown", "Sound: Replay", "Sound: Begin", "turned 0\n", "Player: ground plane");
+			Assert.Equal(1, game.Count("Sound: Flip"));
+		}
+
+		[Fact]
 		public void TheDPadSwipesTheGameOverPagesOneStepAPush()
 		{
 			var game = Run("wait 3\nUpArrow\nwait 4\naxis GamePadHorizontalDPad -1 0.5\naxis GamePadHorizontalDPad 1 0.5\naxis GamePadVerticalDPad -1\nwait 0.2\n");
@@ -67,8 +75,12 @@ namespace Tests
 		{
 			var game = new Game("TutorialPlayed=1");
 			game.Settings["MULTIPLIER_OVERRIDE"] = "3";
-			game.Play(Game.SignIn() + Game.StartRun + "wait 6\nscreen\n", "demo");
+			game.Play(Game.SignIn() + Game.StartRun + "wait 7\nscreen\nReturn\nwait 6\n", "demo");
+			Assert.DoesNotMatch("(?m)^Error", game.Output);
 			game.Shows("Multiplier = \"3\"", "GameOver plays ShowGameOver", "GameOverMultiplier = \"4\"", "DemoMessage = \"END OF DEMO\"", "Panels: GameOver", "DemoMessage: END OF DEMO");
+			// The demo ends on a pickup; the replay's first pickup starts a new chain.
+			var replay = game.Output.Split("Sound: Begin")[2];
+			Assert.Equal(2, Regex.Matches(replay.Substring(0, replay.IndexOf("ScoreChain = \"2\"")), "Sound: Multiplier").Count);
 			game.Settings.Clear();
 			game.Play(Game.SignIn() + Game.StartRun + "UpArrow\nwait 4\n", "demo");
 			game.Shows("Sound: Flip", "DemoMessage = \"GAME OVER\"", "GameOver plays ShowGameOver");
@@ -80,6 +92,7 @@ namespace Tests
 			var game = new Game("TutorialPlayed=1");
 			game.Settings["MULTIPLIER_OVERRIDE"] = "3";
 			game.Play(Game.SignIn() + Game.StartRun + "wait 6\nscreen\nReturn\nwait 3.75\nLeftArrow 0.3\nscreen\nwait 0.5\nscreen\n", "demo-menu");
+			Assert.DoesNotMatch("(?m)^Error", game.Output);
 			game.Shows("DemoMenu shown", "Sound: Game Over", "Panels: GameHud", "DemoScore: SCORE: ", "PRESS ENTER", "Player plays CubeSlam", "Sound: Replay",
 				"DemoMenu hidden", "Sound: Begin");
 			Assert.Equal(Regex.Match(game.Output, "DemoScore: SCORE: (\\d+)").Groups[1].Value, game.Pref("HighestScore"));
@@ -88,18 +101,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void QuickStartRunsOnReturnWithoutSignInOrTitle()
+		public void QuickStartRunsOnReturnWithoutSignInOrTitleAndReplaysFromGameOver()
 		{
-			var game = new Game().Play("wait 1\nReturn\nwait 4\nscreen\n", "quickstart");
+			var game = new Game().Play("wait 1\nReturn\nwait 3.5\nSpace\nwait 5\nscreen\nDownArrow\nReturn\nwait 4\n", "quickstart");
 			Assert.DoesNotContain("SignIn", game.Output);
 			Assert.DoesNotContain("Title", game.Output);
-			game.Shows("Panel GameHud shown", "Sound: Begin", "Sound: Multiplier", "Panels: GameHud");
+			Assert.DoesNotContain("MENU", game.Output);
+			Assert.DoesNotMatch("(?m)^Error", game.Output);
+			game.Shows("Panel GameHud shown", "Sound: Begin", "Sound: Multiplier", "Sound: Flip", "Panels: GameOver", "Replay: REPLAY", "Sound: Replay", "Sound: Begin");
+			Assert.Equal(2, game.Count("Sound: Begin"));
 		}
 
 		[Fact]
 		public void TheBlurRisesWithUpToTwentyAndFallsWithDownToZero()
 		{
 			var game = new Game().Play("UpArrow 5\nscreen\nbutton Up 20\nscreen\nDownArrow 3\nscreen\nbutton Down 30\nscreen\n", "blur");
+			Assert.DoesNotMatch("(?m)^Error", game.Output);
 			Assert.Equal(new[] { "5", "20", "17", "0" },
 				Regex.Matches(game.Output, "Current value: ([0-9.]+)").Select(m => System.Math.Round(double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToString()));
 		}

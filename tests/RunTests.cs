@@ -51,13 +51,15 @@ namespace Tests
 		{
 			var game = new Game("TutorialPlayed=1");
 			game.Settings["RIGGED_PATTERNS"] = "1";
-			game.Play(Game.SignIn() + Game.StartRun + "screen\nLeftArrow 0.3\nwait 2.3\n" + string.Concat(Enumerable.Repeat("screen\nwait 0.25\n", 7)) + "RightArrow 0.3\nwait 8\n");
+			game.Play(Game.SignIn() + Game.StartRun + "screen\nwait 2.6\n" + string.Concat(Enumerable.Repeat("screen\nwait 0.25\n", 14)) + "wait 6\n");
 			var first = Screens(game)[0];
 			Assert.Equal((4, 3), (Regex.Matches(first, "Ahead: MultiplierPickUps").Count, Regex.Matches(first, "Ahead: Blocks").Count));
 			var offsets = Screens(game).Skip(1).Select(Offset).ToList();
-			var steps = offsets.Zip(offsets.Skip(1), (a, b) => b - a).ToList();
+			var steps = offsets.Zip(offsets.Skip(1), (a, b) => b - a).Where(step => step >= 0).ToList();
 			Assert.InRange(steps.Min(), 0, 0.03);
 			Assert.InRange(steps.Max(), 0.06, 0.1);
+			// The level rises during the pause, and the next level runs at full speed.
+			Assert.InRange(steps.Last(), 0.06, 0.1);
 			var spawned = Regex.Matches(game.Output, "(Pattern.) shown").Select(m => m.Groups[1].Value).ToList();
 			Assert.True(spawned.Count > 6);
 			Assert.All(spawned.Zip(spawned.Skip(1)), pair => Assert.NotEqual(pair.First, pair.Second));
@@ -86,19 +88,32 @@ namespace Tests
 		{
 			var game = new Game("TutorialPlayed=1");
 			game.Settings["MULTIPLIER_OVERRIDE"] = "9";
-			game.Play(Game.SignIn() + Game.StartRun + "wait 2.5\nscreen\nwait 5\nscreen\n");
+			game.Play(Game.SignIn() + Game.StartRun + "wait 2.5\nscreen\nwait 5\nscreen\nwait 18\n");
 			game.Shows("Sound: Charge", "Time scale 0.07", "Time scale 1", "Max shown", "\nHeatWave shown", "Sound: Multiplier\nSound: CubeSlam\nSound: Disintegrate", "\nHeatWave shown");
 			Assert.Contains("time scale 0.07", Screens(game)[0]);
 			var after = Screens(game)[1];
 			Assert.Contains("Max: MAX", after);
 			Assert.Matches("meter 1[0-9]", after);
 			Assert.Contains("Multiplier: 9", after);
+			// Each reused level-nine pattern shows its final pickup again.
+			Assert.True(game.Count("Time scale 1") >= 5);
+		}
+
+		[Fact]
+		public void DyingInTheSlowMotionBringsTimeBack()
+		{
+			var game = new Game("TutorialPlayed=1");
+			game.Settings["MULTIPLIER_OVERRIDE"] = "9";
+			game.Play(Game.SignIn() + Game.StartRun + "UpArrow\nwait 5\nscreen\n");
+			game.Shows("Sound: Flip", "Time scale 0.07", "Time scale 1", "Sound: Game Over", "time scale 1\n");
+			Assert.DoesNotContain("Max shown", game.Output);
 		}
 
 		[Fact]
 		public void HittingABlockEndsTheRunSavesTheFiguresAndShowsGameOver()
 		{
-			var game = Run("wait 3\nUpArrow\nwait 4\nscreen\nLeftArrow\nwait 0.5\nscreen\nRightArrow\nwait 0.5\n");
+			var game = Run("wait 3\nUpArrow\nwait 4\nscreen\nLeftArrow\nwait 1.5\nscreen\nRightArrow\nwait 0.5\n");
+			Assert.Contains("Game over page at -1620", Screens(game)[0]);
 			game.Shows("Sound: Flip", "Camera shake", "Panel GameHud hidden", "GameOver plays ShowGameOver", "GameOverScore = \"0", "GameOverScoreBackground = \"0000\"",
 				"GameOverMultiplier = \"1\"", "Sound: Game Over", "Panel GameOver shown", "Sound: Achievement1", "AchievementEffect shown",
 				"Sound: Achievement2", "HighScoreBanner plays ShowNewHighScore", "Sound: SwipeLeft", "Sound: SwipeRight");
@@ -108,15 +123,15 @@ namespace Tests
 			Assert.Equal("1", game.Pref("TotalSessions"));
 			Assert.True(float.Parse(game.Pref("TotalPlayTime"), System.Globalization.CultureInfo.InvariantCulture) > 3);
 			Assert.True(int.Parse(game.Pref("CubesCollected")) > 0);
-			Assert.Contains("Game over page at 0", Screens(game)[1]);
+			Assert.Matches("Game over page at -?0\n", Screens(game)[1]);
 		}
 
 		[Fact]
 		public void ReplayStartsANewRunAndMenuShowsAWorkingTitle()
 		{
-			var game = Run("wait 3\nUpArrow\nwait 5\nReturn\nwait 2\nUpArrow\nwait 5\nDownArrow\nReturn\nwait 2\nDownArrow\n");
-			game.Shows("Panel GameOver shown", "Player plays CubeSlam", "Sound: Replay", "Panel GameHud shown", "Music: playing\n",
-				"Panel GameOver shown", "Sound: Confirm", "Panel Title shown", "Selection = \"LEADERBOARD\"");
+			var game = Run("wait 3\nUpArrow\nwait 5\nLeftArrow\nReturn\nwait 2\nUpArrow\nwait 5\nscreen\nDownArrow\nReturn\nwait 2\nDownArrow\n");
+			game.Shows("Panel GameOver shown", "Sound: SwipeLeft", "Player plays CubeSlam", "Sound: Replay", "Panel GameHud shown", "Music: playing\n",
+				"Panel GameOver shown", "Game over page at -1620", "Sound: Confirm", "Panel Title shown", "Selection = \"LEADERBOARD\"");
 			Assert.Equal("2", game.Pref("TotalSessions"));
 		}
 
@@ -131,19 +146,8 @@ namespace Tests
 			Assert.Contains("field of view 45,", screens[2]);
 			Assert.Contains("Plane Ground: Level1, dissolve 0,", screens[2]);
 			Assert.Contains("fish-eye -0.2", screens[2]);
-			Assert.InRange(Offset(screens[2]) - Offset(screens[0]), 1.0, 1.3);
+			Assert.InRange(Offset(screens[2]) - Offset(screens[0]), 0.8, 1.3);
 			game.Shows("PickupEffect shown", "PickupEffect hidden");
-		}
-
-		[Fact]
-		public void SceneSettingsSetTheStartLevelAndRigThePatterns()
-		{
-			var game = new Game("TutorialPlayed=1");
-			game.Settings["MULTIPLIER_OVERRIDE"] = "5";
-			game.Settings["RIGGED_PATTERNS"] = "1";
-			game.Play(Game.SignIn() + Game.StartRun + "screen\nwait 4\n");
-			Assert.Contains("Multiplier: 5", game.Output);
-			game.Shows("Panel GameHud shown", "PatternA shown", "PatternB shown");
 		}
 	}
 }

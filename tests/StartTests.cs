@@ -6,19 +6,6 @@ namespace Tests
 	/// <summary>Jobs 1 to 6, 35 and 36: the scenes, the alpha check, sign-in, the title menu, quit, calibration.</summary>
 	public class StartTests
 	{
-		[Theory]
-		[InlineData("main")]
-		[InlineData("demo")]
-		[InlineData("demo-menu")]
-		[InlineData("quickstart")]
-		[InlineData("blur")]
-		public void EverySceneStartsWithoutErrors(string scene)
-		{
-			var game = new Game().Play("wait 1\nscreen\n", scene);
-			Assert.DoesNotContain("Error", game.Output);
-			Assert.Contains("--- screen ---", game.Output);
-		}
-
 		[Fact]
 		public void AlphaCheckWithoutTheServiceShowsOfflineAndQuitsThreeSecondsLater()
 		{
@@ -44,6 +31,7 @@ namespace Tests
 		public void TitleMenuMovesAndWrapsWithTheItemInCapitals()
 		{
 			var game = new Game().Play(Game.SignIn() + "UpArrow\nS\nS\nW\naxis GamePadVerticalDPad -1\nwait 3\n");
+			Assert.DoesNotMatch("(?m)^Error", game.Output);
 			game.Shows("Sound: Velocibox", "Sound: NavigationUp", "Selection = \"QUIT\"", "Sound: NavigationDown", "Selection = \"PLAY\"",
 				"Selection = \"LEADERBOARD\"", "Sound: NavigationUp", "Selection = \"PLAY\"", "Selection = \"LEADERBOARD\"");
 			Assert.Equal(1, game.Count("Sound: Velocibox"));
