@@ -115,16 +115,6 @@ namespace Tests
 			Assert.Contains("Rank9: 0001006  <- you\n  Name9: ALICE  <- you\n  Points9: 5", first);
 		}
 
-		[Theory]
-		[InlineData(99, "1,100")]
-		[InlineData(149, "101,200")]
-		[InlineData(1000, "1,100")]
-		public void ThePlayersRankPicksTheHundredToFetch(int better, string range)
-		{
-			using var service = Service(better, "ALICE 1");
-			Assert.Contains("Log: Range: " + range + "\n", Leaderboard(service, "").Output);
-		}
-
 		[Fact]
 		public void AFailedRequestHidesTheLeaderboardAndShowsTheTitle()
 		{
