@@ -102,7 +102,7 @@ namespace ScoreService
 		{
 			if (method == "getPlayers")
 			{
-				var order = players.OrderByDescending(p => p.Value).ThenBy(p => p.Key, StringComparer.Ordinal).ToList();
+				var order = Order();
 				var range = limit.Split(',');
 				int from = Math.Max(int.Parse(range[0]), 1), to = Math.Min(int.Parse(range[1]), order.Count);
 				var slice = order.Skip(from - 1).Take(Math.Max(0, to - from + 1));
@@ -121,9 +121,13 @@ namespace ScoreService
 				players.Remove(name);
 				return JsonSerializer.Serialize(new { success = "The player has been deleted" });
 			}
-			int rank = 1 + players.Values.Count(v => v > best);
+			int rank = 1 + Order().FindIndex(p => p.Key == name); // the place in getPlayers' order, from 1 as its limit counts
 			return JsonSerializer.Serialize(new[] { new { Player = new { username = name, rank = rank.ToString(), best_score = best.ToString() } } });
 		}
+
+		/// <summary>The served order: by score, highest first, then by name.</summary>
+		List<KeyValuePair<string, int>> Order() =>
+			players.OrderByDescending(p => p.Value).ThenBy(p => p.Key, StringComparer.Ordinal).ToList();
 
 		static string Error(string message) => JsonSerializer.Serialize(new { error = message });
 
