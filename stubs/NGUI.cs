@@ -29,7 +29,8 @@ public class UIPanel : MonoBehaviour
 	float alphaValue = 1f;
 	public bool visible => enabled && alphaValue > 0f && gameObject.activeInHierarchy;
 	public float alpha { get => alphaValue; set { bool was = visible; alphaValue = value; Report(was); } }
-	internal override void OnEnabledChanged() { Report(!visible); }
+	// Before the change enabled was the opposite; a panel at alpha 0 shows nothing either way.
+	internal override void OnEnabledChanged() { Report(!enabled && alphaValue > 0f && gameObject.activeInHierarchy); }
 	void Report(bool was) { if (was != visible) Engine.Say("Panel " + name + (visible ? " shown" : " hidden")); }
 }
 
