@@ -26,8 +26,6 @@ namespace UnityEngine
 		/// <summary>Builds a scene: fields are set by <paramref name="build"/>, then Awake and OnEnable go out.</summary>
 		public static void Load(Action build)
 		{
-			foreach (var o in objects.ToList()) Object.Destroy(o);
-			objects.Clear(); invokes.Clear(); touching.Clear();
 			loading = silent = true;
 			try
 			{
@@ -124,7 +122,6 @@ namespace UnityEngine
 		public static void Destroy(Object o)
 		{
 			if (!o) return;
-			if (o is Component c) { o = c.gameObject; }
 			var go = (GameObject)o;
 			if (go.activeInHierarchy && !go.quiet) Engine.Say(go.name + " hidden");
 			foreach (var d in go.Hierarchy().ToList())
