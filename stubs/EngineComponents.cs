@@ -126,16 +126,13 @@ namespace UnityEngine
 
 	public class Animator : Animation { }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary }
 
 	public struct Touch { public TouchPhase phase; }
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter,
+		Return, Escape, Space, A, B, D, S, W, Keypad0, Keypad1, KeypadEnter,
 		UpArrow, DownArrow, RightArrow, LeftArrow
 	}
 
@@ -157,7 +154,6 @@ namespace UnityEngine
 			lastKeys.Clear(); lastKeys.UnionWith(keys);
 			lastButtons.Clear(); lastButtons.UnionWith(buttons);
 			lastMouse = mouseButton;
-			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
 			for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { phase = TouchPhase.Stationary };
 		}
 
