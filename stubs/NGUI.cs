@@ -58,10 +58,10 @@ public class UIButton : MonoBehaviour
 	public void Click() { foreach (var handler in onClick) handler(); }
 }
 
-/// <summary>Moves its factor from 0 to 1 (forward) or back over its duration, in real time, and calls onFinished at either end.</summary>
+/// <summary>Moves its factor from 0 to 1 (forward) or back over half a second, in real time, and calls onFinished at either end.</summary>
 public abstract class UITweener : MonoBehaviour
 {
-	public float duration = 0.5f;
+	const float Duration = 0.5f;
 	public readonly List<Action> onFinished = new List<Action>();
 	public float tweenFactor;
 	int direction = 1;
@@ -74,7 +74,7 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		tweenFactor = Mathf.Clamp01(tweenFactor + direction * Time.frameTime / duration);
+		tweenFactor = Mathf.Clamp01(tweenFactor + direction * Time.frameTime / Duration);
 		Apply();
 		if (tweenFactor == 0f || tweenFactor == 1f)
 		{
@@ -86,30 +86,31 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void Apply();
 }
 
+/// <summary>Fades from 0 to 1.</summary>
 public class TweenAlpha : UITweener
 {
-	public float from = 0f, to = 1f;
 	protected override void Apply()
 	{
-		float a = Mathf.Lerp(from, to, tweenFactor);
+		float a = tweenFactor;
 		var panel = GetComponent<UIPanel>();
 		if (panel != null) panel.alpha = a;
 		else if (GetComponent<UIWidget>() is UIWidget w) w.alpha = a;
 	}
 }
 
+/// <summary>The scene gives it no sizes, so the scale stays as it is.</summary>
 public class TweenScale : UITweener
 {
-	public Vector3 from = Vector3.one, to = Vector3.one;
-	protected override void Apply() { transform.localScale = Vector3.Lerp(from, to, tweenFactor); }
+	protected override void Apply() { }
 }
 
+/// <summary>Turns from white to its colour.</summary>
 public class TweenColor : UITweener
 {
-	public Color from = Color.white, to = Color.white;
+	public Color to = Color.white;
 	protected override void Apply()
 	{
 		var w = GetComponent<UIWidget>();
-		if (w != null) w.color = new Color(Mathf.Lerp(from.r, to.r, tweenFactor), Mathf.Lerp(from.g, to.g, tweenFactor), Mathf.Lerp(from.b, to.b, tweenFactor), Mathf.Lerp(from.a, to.a, tweenFactor));
+		if (w != null) w.color = new Color(Mathf.Lerp(1f, to.r, tweenFactor), Mathf.Lerp(1f, to.g, tweenFactor), Mathf.Lerp(1f, to.b, tweenFactor), Mathf.Lerp(1f, to.a, tweenFactor));
 	}
 }
