@@ -1,6 +1,5 @@
-// Stand-in for the SimpleJSON add-on, handed on to System.Text.Json: index by position and key, Count,
+// Stand-in for the SimpleJSON add-on, handed on to System.Text.Json: index by position and key, an array's Count,
 // string conversion both ways (a missing key reads as null) and assignment of a string.
-using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace SimpleJSON
@@ -10,8 +9,7 @@ namespace SimpleJSON
 		readonly JsonNode node;
 		internal JSONNode(JsonNode node) { this.node = node; }
 
-		public JSONNode this[int index] =>
-			new JSONNode(node is JsonArray a && index < a.Count ? a[index] : node is JsonObject o && index < o.Count ? o.ElementAt(index).Value : null);
+		public JSONNode this[int index] => new JSONNode(node is JsonArray a && index < a.Count ? a[index] : null);
 
 		public JSONNode this[string key]
 		{
@@ -19,14 +17,12 @@ namespace SimpleJSON
 			set { if (node is JsonObject o) o[key] = value?.node?.DeepClone(); }
 		}
 
-		public int Count => node is JsonArray a ? a.Count : node is JsonObject o ? o.Count : 0;
+		public int Count => node is JsonArray a ? a.Count : 0;
 
 		public static implicit operator string(JSONNode n) =>
 			n?.node == null ? null : n.node is JsonValue v && v.TryGetValue<string>(out var s) ? s : n.node.ToJsonString();
 
 		public static implicit operator JSONNode(string s) => new JSONNode(s == null ? null : JsonValue.Create(s));
-
-		public override string ToString() => node?.ToJsonString() ?? "null";
 	}
 
 	public static class JSON
