@@ -21,7 +21,7 @@ public class CC_Pixelate : ImageEffect { public float scale = 80f; }
 
 public class CC_AnalogTV : ImageEffect { }
 
-public class Fisheye : ImageEffect { public float strengthX = -0.2f, strengthY; }
+public class Fisheye : ImageEffect { public float strengthX = -0.2f; }
 
 public class NoiseAndGrain : ImageEffect { }
 
