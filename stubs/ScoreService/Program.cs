@@ -20,7 +20,6 @@ namespace ScoreService
 	{
 		readonly HttpListener listener = new HttpListener();
 		readonly Dictionary<string, int> players = new Dictionary<string, int>(StringComparer.Ordinal);
-		static readonly string[] Encrypted = { "getPlayer", "getPlayers", "createScore", "deletePlayer" };
 
 		/// <summary>Loads the players file, if any, and starts listening at once.</summary>
 		public ScoreServer(int port, string playersFile = null)
@@ -50,14 +49,11 @@ namespace ScoreService
 		/// <summary>Lines "NAME SCORE"; the name is everything before the last space. Blank lines are skipped.</summary>
 		void Load(string path)
 		{
-			int number = 0;
-			foreach (var line in File.ReadLines(path).Select(l => l.Trim()))
+			foreach (var line in File.ReadLines(path).Select(l => l.Trim()).Where(l => l.Length > 0))
 			{
-				number++;
-				if (line.Length == 0) continue;
 				int cut = line.LastIndexOfAny(new[] { ' ', '\t' });
 				if (cut <= 0 || !int.TryParse(line.Substring(cut + 1), out int score))
-					throw new FormatException(path + ":" + number + ": expected \"NAME SCORE\"");
+					throw new FormatException(path + ": expected \"NAME SCORE\", not \"" + line + "\"");
 				players[line.Substring(0, cut).TrimEnd()] = score;
 			}
 		}
@@ -81,12 +77,10 @@ namespace ScoreService
 			{
 				var form = Fields(new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd());
 				string path = context.Request.Url.AbsolutePath, method = path.StartsWith("/v1/") ? path.Substring(4) : path;
-				bool encrypted = Array.IndexOf(Encrypted, method) >= 0;
-				var query = encrypted && form.TryGetValue("s", out var s) ? Fields(Crypto.Decrypt(s)) : new Dictionary<string, string>();
+				var query = form.TryGetValue("s", out var s) ? Fields(Crypto.Decrypt(s)) : new Dictionary<string, string>();
 				query.TryGetValue("username", out var name);
 				Console.WriteLine(method + (name == null ? "" : " " + name));
 				if (method == "getBestScores") body = "[{\"Score\":{\"score\":\"0\"}}]"; // the alpha check: refused, the client wants "1"
-				else if (!encrypted) (status, body) = (404, "Not found");
 				else lock (players) body = Crypto.Encrypt(Answer(method, name, query.GetValueOrDefault("score"), form.GetValueOrDefault("limit")));
 			}
 			catch (Exception e) { (status, body) = (400, "Bad request: " + e.Message); Console.WriteLine(body); }
@@ -108,10 +102,9 @@ namespace ScoreService
 				var slice = order.Skip(from - 1).Take(Math.Max(0, to - from + 1));
 				return JsonSerializer.Serialize(slice.Select(p => new { Player = new { username = p.Key, best_score = p.Value.ToString() } }));
 			}
-			if (string.IsNullOrEmpty(name)) return Error("No username given");
 			if (method == "createScore")
 			{
-				if (!int.TryParse(score, out int value)) return Error("No valid score given");
+				int value = int.Parse(score);
 				players[name] = players.TryGetValue(name, out int old) ? Math.Max(old, value) : value;
 				return JsonSerializer.Serialize(new { success = "The score has been saved" });
 			}
@@ -142,7 +135,7 @@ namespace ScoreService
 	{
 		static int Main(string[] args)
 		{
-			if (args.Length < 1 || args.Length > 2 || !int.TryParse(args[0], out int port) || port < 1 || port > 65535)
+			if (args.Length < 1 || args.Length > 2 || !int.TryParse(args[0], out int port))
 			{
 				Console.Error.WriteLine("usage: ScoreService PORT [PLAYERS-FILE]");
 				return 2;
