@@ -351,6 +351,8 @@ public static class Scene
 		var pause = Make("PauseButton", hud);
 		var pauseButton = pause.Add<PauseButton>();
 		var pausePanel = Panel("PausePanel", ui, 1f);
+		// Both are laid out hidden, as HudManager keeps them until a run.
+		panel.enabled = pausePanel.enabled = false;
 		Label("Paused", pausePanel.transform, "PAUSED");
 		var resume = Make("ResumeButton", pausePanel.transform);
 		pause.Add<UIButton>(b => b.onClick.AddRange(new Action[] { pauseButton.TogglePause, () => HudManager.Instance.ShowPausePanel() }));

@@ -60,13 +60,14 @@ namespace Tests
 		[Fact]
 		public void TheLeaderboardShowsTenRowsFromThePlayersRankAndScrolls()
 		{
-			using var service = Service(30, "ALICE 99955");
+			// AARON ties with ALICE and is listed first.
+			using var service = Service(30, "ALICE 99955", "AARON 99955");
 			var game = Leaderboard(service, "UpArrow\nscreen\nDownArrow 1\nscreen\nwait 0.5\nEscape\nwait 1.5\nDownArrow\n");
 			game.Shows("Panel Loading shown", "Log: Range: 1,100", "Panel Leaderboard shown", "Panel Loading hidden");
 			var first = Rows(game, 1);
-			Assert.Contains("Rank0: 0000005  <- you\n  Name0: ALICE  <- you", first);
-			Assert.Contains("Rank9: 0000014\n  Name9: P0013", first);
-			Assert.Contains("Rank0: 0000004\n  Name0: P0004\n  Points0: 99960\n  Rank1: 0000005  <- you", Rows(game, 2));
+			Assert.Contains("Rank0: 0000006  <- you\n  Name0: ALICE  <- you", first);
+			Assert.Contains("Rank9: 0000015\n  Name9: P0013", first);
+			Assert.Contains("Rank0: 0000005\n  Name0: AARON\n  Points0: 99955\n  Rank1: 0000006  <- you", Rows(game, 2));
 			var held = game.Output.Split("--- screen ---")[2];
 			Assert.InRange(Regex.Matches(held, "Sound: NavigationDown").Count, 4, 7);
 			Assert.DoesNotContain("<- you", Rows(game, 3));
