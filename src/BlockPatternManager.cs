@@ -49,8 +49,7 @@ public class BlockPatternManager : MonoBehaviour {
 	}
 
 	public void SpawnBlockPatternFromPool(bool isFirstBlock){
-		// When testBlock is assigned it replaces random selection at every level, and the spawned
-		// copy is always parented to the first spawn point.
+		// When testBlock is assigned it replaces random selection at every level.
 		if(testBlock){ //IF TESTING BLOCK
 			Vector3 spawnPosition = Vector3.zero;
 			if(isFirstBlock){
@@ -61,7 +60,7 @@ public class BlockPatternManager : MonoBehaviour {
 			}
 			Transform spawnedBlockPattern = spawnPool.Spawn(testBlock);
 			spawnedBlockPattern.position = spawnPosition;
-			spawnedBlockPattern.parent = blockPatternSpawnPoint1;
+			spawnedBlockPattern.parent = isFirstBlock ? blockPatternSpawnPoint1 : blockPatternSpawnPoint2;
 		}
 		else{ // ELSE
 			BlockPatternPoolList poolListToUse = poolList1; // DEFAULT

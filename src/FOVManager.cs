@@ -84,6 +84,8 @@ public class FOVManager : MonoBehaviour
 	public void StartSlowWarp()
 	{
 		StopCoroutine("SlowWarp");
+		StopCoroutine("WarpSpeed");
+		StopCoroutine("QuickWarpSpeed");
 		StartCoroutine("SlowWarp");
 	}
 

@@ -32,7 +32,7 @@ public class LeaderboardNode : MonoBehaviour {
             rankingLabel.text = _rankingNumber.ToString();
         }
 
-        nameLabel.text = _name.ToUpper();
+        nameLabel.text = (_name ?? string.Empty).ToUpper();
         scoreLabel.text = _score;
 
         // The name is compared before ToUpper, so the highlight needs the raw name to match

@@ -42,6 +42,7 @@ public class LevelManager : MonoBehaviour
 		// Statics outlive scene loads, so the constraints are copied from the inspector value on
 		// each Start.
 		levelConstraints = setInitialLevelConstraints;
+		StartCoroutine("Debugger");
 	}
 	
 	public void SetMenuSpeed()

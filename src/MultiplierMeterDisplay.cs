@@ -34,7 +34,7 @@ public class MultiplierMeterDisplay : MonoBehaviour
 
     void ChangeMultiplierIndicatorColours()
     {
-        multiplierMeterBackgroundSprite.color = meterColour[GameManager.multiplier - 1];
-        multiplierMeterFeedbackSprite.color = meterColour[GameManager.multiplier - 1];
+        multiplierMeterBackgroundSprite.color = meterColour[Mathf.Max(GameManager.multiplier - 1, 0)];
+        multiplierMeterFeedbackSprite.color = meterColour[Mathf.Max(GameManager.multiplier - 1, 0)];
     }
 }

@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
 	
 	/// <summary>
 	/// Switches between keyboard and gamepad on whichever was used last; a press that causes the
-	/// switch also makes its flip so it is not lost.
+	/// switch also makes its flip, while flips are enabled, so it is not lost.
 	/// </summary>
 	IEnumerator GamePadSwitcher()
 	{
@@ -63,7 +63,10 @@ public class PlayerController : MonoBehaviour
 					)
 				{
 					gamePadEnabled = false;
-					ControlKeyboard180DegreesFlip();
+					if(flipEnabled)
+					{
+						ControlKeyboard180DegreesFlip();
+					}
 				}
 			}
 			
@@ -79,7 +82,10 @@ public class PlayerController : MonoBehaviour
 				else if(Input.GetButtonDown("GamePadJump"))
 				{
 					gamePadEnabled = true;
-					ControlGamePad180DegreesFlip();
+					if(flipEnabled)
+					{
+						ControlGamePad180DegreesFlip();
+					}
 				}
 			}
 		}

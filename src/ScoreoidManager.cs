@@ -52,7 +52,8 @@ public class ScoreoidManager : MonoBehaviour
 
         jNode = JSON.Parse(Crypto.Decrypt(www.text));
 
-        if (jNode != null)
+        // A player the service does not know is answered without a rank.
+        if (jNode != null && (string)jNode[0]["Player"]["rank"] != null)
         {
             string playerRank = (string)jNode[0]["Player"]["rank"];
             string playerScore = (string)jNode[0]["Player"]["best_score"];
@@ -153,7 +154,8 @@ public class ScoreoidManager : MonoBehaviour
 
         jNode = JSON.Parse(Crypto.Decrypt(www.text));
 
-        if (jNode != null)
+        // The player's own page always holds entries; an error answer holds none.
+        if (jNode != null && jNode.Count > 0)
         {
             string leaderboard = "Leaderboards";
 
@@ -273,7 +275,7 @@ public class ScoreoidManager : MonoBehaviour
             string playerName = (string)jNode[i]["Player"]["username"];
             string playerScore = (string)jNode[i]["Player"]["best_score"];
 
-            if (playerName != playerName.ToUpper())
+            if (playerName != null && playerName != playerName.ToUpper())
             {
                 DeleteCheater(playerName);
 

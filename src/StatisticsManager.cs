@@ -113,7 +113,7 @@ public class StatisticsManager : MonoBehaviour
 	{
 		TimeSpan t = TimeSpan.FromSeconds(s);
 		string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
-									t.Hours,
+									(int)t.TotalHours,
 									t.Minutes,
 									t.Seconds);
 

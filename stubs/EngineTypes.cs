@@ -101,6 +101,7 @@ namespace UnityEngine
 		public static float MoveTowards(float current, float target, float maxDelta) =>
 			Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
+		public static int Max(int a, int b) => Math.Max(a, b);
 	}
 
 	/// <summary>A seeded sequence: GAME_SEED may change the seed, so the same commands give the same run.</summary>

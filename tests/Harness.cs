@@ -35,7 +35,15 @@ namespace Tests
 		/// <summary>Scene settings, as environment variables, for the next plays.</summary>
 		public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
-		public Game Play(string commands, string args = "main", string service = null, bool alphaCheck = false)
+		/// <summary>Commands whose line "#!", a comment to the host, first runs an action, e.g. to start the service.</summary>
+		sealed class Commands : StringReader
+		{
+			readonly Action action;
+			public Commands(string commands, Action action) : base(commands) { this.action = action; }
+			public override string ReadLine() { var line = base.ReadLine(); if (line == "#!") action(); return line; }
+		}
+
+		public Game Play(string commands, string args = "main", string service = null, bool alphaCheck = false, Action action = null)
 		{
 			foreach (var name in new[] { "MULTIPLIER_OVERRIDE", "RIGGED_PATTERNS" })
 				Environment.SetEnvironmentVariable(name, Settings.GetValueOrDefault(name));
@@ -44,7 +52,7 @@ namespace Tests
 			var context = new Fresh();
 			var run = context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("Program").GetMethod("Run");
 			var output = new StringWriter();
-			run.Invoke(null, new object[] { args.Split(' '), new StringReader(commands), output, alphaCheck });
+			run.Invoke(null, new object[] { args.Split(' '), new Commands(commands, action), output, alphaCheck });
 			context.Unload();
 			Output = output.ToString();
 			return this;

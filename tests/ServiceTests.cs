@@ -119,9 +119,16 @@ namespace Tests
 		[Fact]
 		public void AFailedRequestHidesTheLeaderboardAndShowsTheTitle()
 		{
-			var game = new Game().Play(Game.SignIn() + "DownArrow\nReturn\nwait 2\nDownArrow\n", service: "http://127.0.0.1:" + ScoreServer.FreePort());
-			game.Shows("Panel Loading shown", "Log: WWW Error: Connection refused", "Title plays ShowTitleScreen", "Panel Loading hidden", "Selection = \"LEADERBOARD\"");
+			// The service comes up after the sign-in, so the second time it answers that it doesn't know the player.
+			int port = ScoreServer.FreePort();
+			ScoreServer service = null;
+			var game = new Game().Play(Game.SignIn() + "DownArrow\nReturn\nwait 2\nDownArrow\n#!\nReturn\nwait 2\nDownArrow\n",
+				service: "http://127.0.0.1:" + port, action: () => service = new ScoreServer(port));
+			service.Dispose();
+			game.Shows("Panel Loading shown", "Log: WWW Error: Connection refused", "Title plays ShowTitleScreen", "Panel Loading hidden", "Selection = \"LEADERBOARD\"",
+				"Panel Loading shown", "Log: WWW Error: \n", "Title plays ShowTitleScreen", "Panel Loading hidden", "Selection = \"LEADERBOARD\"");
 			Assert.DoesNotContain("Panel Leaderboard shown", game.Output);
+			Assert.DoesNotMatch("(?m)^Error", game.Output);
 		}
 
 		[Fact]
