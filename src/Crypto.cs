@@ -21,9 +21,9 @@ public class Crypto : MonoBehaviour
 		cryptoProvider.Key = Encoding.ASCII.GetBytes("CHANGEME");
 		using (MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(encryptedString)))
 		{
-			using (CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, cryptoProvider.CreateDecryptor(), CryptoStreamMode.Read))
+			using (CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateDecryptor(), CryptoStreamMode.Read))
 			{
-				using (StreamReader reader = new StreamReader((Stream)cryptoStream, Encoding.ASCII))
+				using (StreamReader reader = new StreamReader(cryptoStream, Encoding.ASCII))
 				{
 					return reader.ReadToEnd();
 				}
@@ -43,7 +43,7 @@ public class Crypto : MonoBehaviour
 		cryptoProvider.Key = Encoding.ASCII.GetBytes("CHANGEME");
 		using (MemoryStream memoryStream = new MemoryStream())
 		{
-			using (CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, cryptoProvider.CreateEncryptor(), CryptoStreamMode.Write))
+			using (CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateEncryptor(), CryptoStreamMode.Write))
 			{
 				byte[] bytes = Encoding.Default.GetBytes(decryptedString);
 				cryptoStream.Write(bytes, 0, bytes.Length);

@@ -37,7 +37,7 @@ public class ScoreoidManager : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("game_id", GameManager.Instance.leaderboardIdA);
 
-        string dataStr = "api_key=" + ("YOUR_SCOREOID_API_KEY") + "&response=json&" + "username=" + WWW.EscapeURL(GameManager.playerName);
+        string dataStr = "api_key=" + "YOUR_SCOREOID_API_KEY" + "&response=json&" + "username=" + WWW.EscapeURL(GameManager.playerName);
         dataStr = Crypto.Encrypt(dataStr);
         form.AddField("s", dataStr);
 
@@ -55,8 +55,8 @@ public class ScoreoidManager : MonoBehaviour
         // A player the service does not know is answered without a rank.
         if (jNode != null && (string)jNode[0]["Player"]["rank"] != null)
         {
-            string playerRank = (string)jNode[0]["Player"]["rank"];
-            string playerScore = (string)jNode[0]["Player"]["best_score"];
+            string playerRank = jNode[0]["Player"]["rank"];
+            string playerScore = jNode[0]["Player"]["best_score"];
 
             playerRankNumber = int.Parse(playerRank);
             playerRetrievedScore = int.Parse(playerScore);
@@ -139,7 +139,7 @@ public class ScoreoidManager : MonoBehaviour
         form.AddField("order", "desc");
         form.AddField("limit", _range);
 
-        string dataStr = "api_key=" + ("YOUR_SCOREOID_API_KEY") + "&response=json&";
+        string dataStr = "api_key=" + "YOUR_SCOREOID_API_KEY" + "&response=json&";
         dataStr = Crypto.Encrypt(dataStr);
         form.AddField("s", dataStr);
 
@@ -163,8 +163,8 @@ public class ScoreoidManager : MonoBehaviour
 
             for (int i = 0; i < jNode.Count; i++)
             {
-                string playerName = (string)jNode[i]["Player"]["username"];
-                string playerScore = (string)jNode[i]["Player"]["best_score"];
+                string playerName = jNode[i]["Player"]["username"];
+                string playerScore = jNode[i]["Player"]["best_score"];
 
                 leaderboard += "\n" + playerName + ": " + playerScore;
             }
@@ -192,7 +192,7 @@ public class ScoreoidManager : MonoBehaviour
         form.AddField("order", "desc");
         form.AddField("limit", _range);
 
-        string dataStr = "api_key=" + ("YOUR_SCOREOID_API_KEY") + "&response=json&";
+        string dataStr = "api_key=" + "YOUR_SCOREOID_API_KEY" + "&response=json&";
         dataStr = Crypto.Encrypt(dataStr);
         form.AddField("s", dataStr);
 
@@ -215,8 +215,8 @@ public class ScoreoidManager : MonoBehaviour
 
             for (int i = 0; i < jNode.Count; i++)
             {
-                string playerName = (string)jNode[i]["Player"]["username"];
-                string playerScore = (string)jNode[i]["Player"]["best_score"];
+                string playerName = jNode[i]["Player"]["username"];
+                string playerScore = jNode[i]["Player"]["best_score"];
 
                 leaderboard += "\n" + playerName + ": " + playerScore;
             }
@@ -244,7 +244,7 @@ public class ScoreoidManager : MonoBehaviour
         form.AddField("game_id", GameManager.Instance.leaderboardIdA);
         form.AddField("data", data);
 
-        string dataStr = "api_key=" + ("YOUR_SCOREOID_API_KEY") + "&response=json&" + "username=" + WWW.EscapeURL(GameManager.playerName) + "&score=" + score;
+        string dataStr = "api_key=" + "YOUR_SCOREOID_API_KEY" + "&response=json&" + "username=" + WWW.EscapeURL(GameManager.playerName) + "&score=" + score;
         dataStr = Crypto.Encrypt(dataStr);
         form.AddField("s", dataStr);
 
@@ -272,8 +272,8 @@ public class ScoreoidManager : MonoBehaviour
     {
         for (int i = 0; i < jNode.Count; i++)
         {
-            string playerName = (string)jNode[i]["Player"]["username"];
-            string playerScore = (string)jNode[i]["Player"]["best_score"];
+            string playerName = jNode[i]["Player"]["username"];
+            string playerScore = jNode[i]["Player"]["best_score"];
 
             if (playerName != null && playerName != playerName.ToUpper())
             {
@@ -292,7 +292,7 @@ public class ScoreoidManager : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("game_id", GameManager.Instance.leaderboardIdA);
 
-        string dataStr = "api_key=" + ("YOUR_SCOREOID_API_KEY") + "&response=json&" + "username=" + WWW.EscapeURL(name);
+        string dataStr = "api_key=" + "YOUR_SCOREOID_API_KEY" + "&response=json&" + "username=" + WWW.EscapeURL(name);
         dataStr = Crypto.Encrypt(dataStr);
         form.AddField("s", dataStr);
 
