@@ -192,8 +192,8 @@ public class GameManager : MonoBehaviour {
 					LevelManager.Instance.SetSpeedsBasedOnMultiplierLevel(multiplier);
 					FOVManager.Instance.StartWarpSpeed();
 					// Material and fog indices are zero-based, so level 2 uses index 1.
-					OnMaterialSwap(Mathf.FloorToInt(multiplier) - 1);
-					FogColourChanger.Instance.SetFogColour(Mathf.FloorToInt(multiplier) - 1);
+					OnMaterialSwap(multiplier - 1);
+					FogColourChanger.Instance.SetFogColour(multiplier - 1);
 					OnMultiplierChange();
 					MasterAudio.PlaySoundAndForget("CubeSlam");
 					Thinksquirrel.Utilities.CameraShake.ShakeAll();
@@ -207,22 +207,22 @@ public class GameManager : MonoBehaviour {
 				}
 				else if(scoreChain == 1){
 					// Pitch rises with the chain, from 1.0 up to 1.15 at six or more.
-					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1f, 0, null);
+					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1f);
 				}
 				else if(scoreChain == 2){
-					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.02f, 0, null);
+					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.02f);
 				}
 				else if(scoreChain == 3){
-					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.04f, 0, null);
+					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.04f);
 				}
 				else if(scoreChain == 4){
-					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.08f, 0, null);
+					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.08f);
 				}
 				else if(scoreChain == 5){
-					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.12f, 0, null);
+					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.12f);
 				}
 				else if(scoreChain >= 6){
-					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.15f, 0, null);
+					MasterAudio.PlaySoundAndForget("Multiplier", 1f, 1.15f);
 				}
 			}
 			else{

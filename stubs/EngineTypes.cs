@@ -100,7 +100,6 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float MoveTowards(float current, float target, float maxDelta) =>
 			Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int Max(int a, int b) => Math.Max(a, b);
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class MasterAudio
 {
-	public static void PlaySoundAndForget(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
+	public static void PlaySoundAndForget(string sType, float volumePercentage = 1f, float? pitch = null)
 	{
 		Engine.Say("Sound: " + sType + (pitch.HasValue ? " (pitch " + pitch.Value.ToString("0.00", CultureInfo.InvariantCulture) + ")" : ""));
 	}
