@@ -56,7 +56,7 @@ public class FollowCam : MonoBehaviour {
 
 	void Update(){
 		if(target){
-			TranlateCameraToFollowTarget();
+			TranslateCameraToFollowTarget();
 			RotateCameraBasedOnCurrentPlane();
 		}
 		else{
@@ -73,7 +73,7 @@ public class FollowCam : MonoBehaviour {
 		InterpolateCameraOffsetWeight();
 	}
 
-	private void TranlateCameraToFollowTarget(){
+	private void TranslateCameraToFollowTarget(){
 		// A lerp factor of deltaTime * speed gives a framerate-dependent ease; above 1 per frame
 		// it snaps to the target.
 		camTranslationTransform.position = Vector3.Lerp(camTranslationTransform.position, target.position + OffsetCamera(), Time.deltaTime * camTranslationFollowSpeed);
