@@ -3,7 +3,7 @@ using System;
 
 public class KeyGen
 {
-	public static char[] alphabets = new char[26]
+	public static char[] alphabets = new char[]
 	{
 		'A',
 		'B',
@@ -36,15 +36,12 @@ public class KeyGen
 
 	public static string GenAlphabets()
 	{
-		char character = (alphabets[UnityEngine.Random.Range(0, alphabets.Length)]);
-		string newCharacterToString = character.ToString();
-		return newCharacterToString;
+		return alphabets[UnityEngine.Random.Range(0, alphabets.Length)].ToString();
 	}
 
 
 	public static string GenNumbers()
 	{
-		string newNumberToStrim = (UnityEngine.Random.Range(0, 100)).ToString();
-		return newNumberToStrim;
+		return UnityEngine.Random.Range(0, 100).ToString();
 	}
 }

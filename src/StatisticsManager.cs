@@ -112,11 +112,9 @@ public class StatisticsManager : MonoBehaviour
 	string ConvertSecondsToTimeFormat(float s)
 	{
 		TimeSpan t = TimeSpan.FromSeconds(s);
-		string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
+		return string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
 									(int)t.TotalHours,
 									t.Minutes,
 									t.Seconds);
-
-		return answer;
 	}
 }
