@@ -10,7 +10,7 @@ public class PlayerMovementModel : MonoBehaviour {
 	public float gravityMagnitude;
 	private float inertia;
 
-	private Vector3 velocity = Vector3.zero;
+	private Vector3 position = Vector3.zero;
 	public static bool rightKeyPressed, leftKeyPressed = false;
 
 	/*events*/
@@ -70,7 +70,7 @@ public class PlayerMovementModel : MonoBehaviour {
 	}
 
 	void ResetPosition() {
-		velocity = Vector3.zero;
+		position = Vector3.zero;
 	}
 
 	void LateUpdate() {
@@ -78,12 +78,12 @@ public class PlayerMovementModel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite its name, velocity holds the position written each frame, so gravity and lateral
-	/// input accumulate into position.
+	/// position is written to the transform each frame, so gravity and lateral input accumulate
+	/// into it.
 	/// </summary>
 	IEnumerator Move() { //exists to avoid moving the player in any function whose execution does not happen every frame
 		while(true) {
-			_transform.position = velocity;
+			_transform.position = position;
 			yield return null;
 		}
 	}
@@ -99,48 +99,48 @@ public class PlayerMovementModel : MonoBehaviour {
 					if (_transform.position.x > -LevelManager.levelConstraints.x) {
 						// Each step is at most speedClamp; with inertia 1, translateSpeed 10 and a
 						// 0.02 s frame the step is 0.2.
-						velocity.x -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.x -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				else if (_direction == 1) {
 					if (_transform.position.x < LevelManager.levelConstraints.x) {
-						velocity.x += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.x += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				break;
 			case VelociboxPlane.left:
 				if (_direction == -1) {
 					if (_transform.position.y < LevelManager.levelConstraints.y) {
-						velocity.y += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.y += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				else if (_direction == 1) {
 					if (_transform.position.y > -LevelManager.levelConstraints.y) {
-						velocity.y -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.y -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				break;
 			case VelociboxPlane.right:
 				if (_direction == -1) {
 					if (_transform.position.y > -LevelManager.levelConstraints.y) {
-						velocity.y -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.y -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				else if (_direction == 1) {
 					if (_transform.position.y < LevelManager.levelConstraints.y) {
-						velocity.y += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.y += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				break;
 			case VelociboxPlane.ceiling:
 				if (_direction == -1) {
 					if (_transform.position.x < LevelManager.levelConstraints.x) {
-						velocity.x += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.x += Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				else if (_direction == 1) {
 					if (_transform.position.x > -LevelManager.levelConstraints.x) {
-						velocity.x -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
+						position.x -= Mathf.Clamp(inertia * translateSpeed * Time.deltaTime, -speedClamp , speedClamp);
 					}
 				}
 				break;
@@ -275,17 +275,17 @@ public class PlayerMovementModel : MonoBehaviour {
 			switch (GameManager.currentPlane) {
 				case VelociboxPlane.ground:
 					if (_transform.position.y > -LevelManager.levelConstraints.y) {
-						velocity.y -= gravityMagnitude * Time.deltaTime;
+						position.y -= gravityMagnitude * Time.deltaTime;
 					}
                     else if (_transform.position.y < -LevelManager.levelConstraints.y) {
-                        // Writing the transform is undone next frame by Move, which sets position
-                        // from velocity again.
+                        // Writing the transform is undone next frame by Move, which sets the
+                        // transform from position again.
                         _transform.position = new Vector3(_transform.position.x , -LevelManager.levelConstraints.y + 0.1f , 0f);
                     }
                     break;
 				case VelociboxPlane.ceiling:
                     if (_transform.position.y < LevelManager.levelConstraints.y) {
-						velocity.y += gravityMagnitude * Time.deltaTime;
+						position.y += gravityMagnitude * Time.deltaTime;
                     }
                     else if (_transform.position.y > LevelManager.levelConstraints.y) {
                         _transform.position = new Vector3(_transform.position.x , LevelManager.levelConstraints.y - 0.1f , 0f);
@@ -293,7 +293,7 @@ public class PlayerMovementModel : MonoBehaviour {
                     break;
 				case VelociboxPlane.left:
                     if (_transform.position.x > -LevelManager.levelConstraints.x) {
-						velocity.x -= gravityMagnitude * Time.deltaTime;
+						position.x -= gravityMagnitude * Time.deltaTime;
                     }
                     else if (_transform.position.x < -LevelManager.levelConstraints.x) {
                         _transform.position = new Vector3(-LevelManager.levelConstraints.x + 0.1f , _transform.position.y , 0f);
@@ -301,7 +301,7 @@ public class PlayerMovementModel : MonoBehaviour {
                     break;
 				case VelociboxPlane.right:
                     if (_transform.position.x < LevelManager.levelConstraints.x) {
-						velocity.x += gravityMagnitude * Time.deltaTime;
+						position.x += gravityMagnitude * Time.deltaTime;
                     }
                     else if (_transform.position.x > LevelManager.levelConstraints.x) {
                         _transform.position = new Vector3(LevelManager.levelConstraints.x - 0.1f , _transform.position.y , 0f);
@@ -318,8 +318,8 @@ public class PlayerMovementModel : MonoBehaviour {
 	/// Runs in LateUpdate after movement; an escaped player is put back 1 unit inside the corner of
 	/// its plane.
 	/// </summary>
-	void SideToSideConstraints() { //constrain velocity.x so that the player can be seen on screen at all times. Checks for every plane
-		switch (GameManager.currentPlane) { //do not check for velocity.y because it's pretty much constraint by design
+	void SideToSideConstraints() { //constrain position.x so that the player can be seen on screen at all times. Checks for every plane
+		switch (GameManager.currentPlane) { //do not check for position.y because it's pretty much constraint by design
 			case VelociboxPlane.ground:
 				if (_transform.position.x < -LevelManager.levelConstraints.x) {
 					_transform.position = new Vector3(-LevelManager.levelConstraints.x + 1 , -LevelManager.levelConstraints.y + 1 , 0);
