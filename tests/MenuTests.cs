@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 15 to 22: the tutorial, settings, FOV, pause, statistics, achievements, credits and the Konami code.</summary>
+	/// <summary>The tutorial, settings, FOV, pause, statistics, achievements, credits and the Konami code.</summary>
 	public class MenuTests
 	{
 		/// <summary>Plays the tutorial through, timed to the tutorial patterns; the first flip comes late when <paramref name="fail"/>.</summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 23 to 28: gamepad, touch, tilt, the two demos, quick start and the blur test.</summary>
+	/// <summary>Gamepad, touch, tilt, the two demos, quick start and the blur test.</summary>
 	public class OtherWaysTests
 	{
 		static string[] Players(Game game) => Regex.Matches(game.Output, "Player: .*").Select(m => m.Value).ToArray();

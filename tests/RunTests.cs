@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 7 to 14 and 37: the run, from Play to game over, replay and menu.</summary>
+	/// <summary>The run, from Play to game over, replay and menu.</summary>
 	public class RunTests
 	{
 		static Game Run(string commands, params string[] prefs) =>

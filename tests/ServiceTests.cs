@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 29 to 34: the game against the score service stand-in.</summary>
+	/// <summary>The game against the score service stand-in.</summary>
 	public class ServiceTests
 	{
 		/// <summary>A service whose players are "P0001 ..." with falling scores from the top, then the given lines.</summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 1 to 6, 35 and 36: the scenes, the alpha check, sign-in, the title menu, quit, calibration.</summary>
+	/// <summary>The scenes, the alpha check, sign-in, the title menu, quit, calibration.</summary>
 	public class StartTests
 	{
 		[Fact]
