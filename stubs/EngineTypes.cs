@@ -38,7 +38,7 @@ namespace UnityEngine
 		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		internal N.Vector3 N => new N.Vector3(x, y, z);
+		internal N.Vector3 Numerics => new N.Vector3(x, y, z);
 		internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
 	}
@@ -56,14 +56,14 @@ namespace UnityEngine
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp01(t)));
 		public static Quaternion LookRotation(Vector3 forward)
 		{
-			var f = N.Vector3.Normalize(forward.N);
+			var f = N.Vector3.Normalize(forward.Numerics);
 			var up = MathF.Abs(f.Y) > 0.999f ? N.Vector3.UnitZ : N.Vector3.UnitY;
 			var right = N.Vector3.Normalize(N.Vector3.Cross(up, f));
 			var m = new N.Matrix4x4(right.X, right.Y, right.Z, 0, N.Vector3.Cross(f, right).X, N.Vector3.Cross(f, right).Y, N.Vector3.Cross(f, right).Z, 0, f.X, f.Y, f.Z, 0, 0, 0, 0, 1);
 			return new Quaternion(N.Quaternion.CreateFromRotationMatrix(m));
 		}
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(N.Quaternion.Concatenate(b.q, a.q));
-		public static Vector3 operator *(Quaternion a, Vector3 v) => Vector3.From(N.Vector3.Transform(v.N, a.q));
+		public static Vector3 operator *(Quaternion a, Vector3 v) => Vector3.From(N.Vector3.Transform(v.Numerics, a.q));
 	}
 
 	public struct Color
